@@ -1,0 +1,3 @@
+namespace OD_Online.Collision_Detection
+{
+}
