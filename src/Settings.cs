@@ -47,7 +47,7 @@ namespace OD_Online
     /// The GameType value defines the Cooperative Index.  It is used to index the session properties
     /// and settings enumerations.
     /// </summary>
-    public enum GameType { Cooperative, TeamDeathMatch, FreeForAll }
+    public enum GameType { Cooperative, TeamDeathMatch, FreeForAll, None }
 
     #endregion
 

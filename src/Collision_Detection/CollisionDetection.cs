@@ -4,6 +4,7 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using OD_Online.Game;
+using OD_Online.Resources.Shapes;
 
 namespace OD_Online.Collision_Detection
 {

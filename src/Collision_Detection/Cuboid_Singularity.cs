@@ -7,7 +7,6 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Net;
 using Microsoft.Xna.Framework.Input;
 using OD_Online.Resources.Shapes;
-using OD_Online.Scripting;
 using OD_Online.Game_Pieces;
 using OD_Online.Npcs;
 

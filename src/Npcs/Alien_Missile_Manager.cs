@@ -84,8 +84,8 @@ namespace OD_Online.Npcs
 
                 if (i == 0)
                 {
-                    // Once the first missile sleeps again, a new volley is armed.
-                    if (missile.MyMissileState == MissileState.Sleeping)
+                    // Once the first missile is dormant again, a new volley is armed.
+                    if (missile.MyMissileState == MissileState.Dormant)
                     {
                         armNextMissle = true;
                     }

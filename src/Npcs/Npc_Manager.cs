@@ -8,11 +8,8 @@ using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
-using Microsoft.Xna.Framework.Storage;
 using System.IO;
-using ODTypes;
 using OD_Online.Game;
-using OD_Online.Functions;
 using OD_Online.User;
 
 // n.b. this class is not static.
@@ -220,7 +217,7 @@ namespace OD_Online.Npcs
             if (roundNumber > (Program.RoundManager.MaxRounds - 1))
             {
                 Program.GameCompleted = true;
-                if (Program.MyGameType == GameType.Campaign)
+                if (Program.MyGameType == GameType.Cooperative)
                 {
                     for (int i = 0; i < Program.MyGamePlayerCollection.Count; i++)
                         Program.MyGamePlayerCollection[i].MissionSuccess = true;
@@ -301,7 +298,7 @@ namespace OD_Online.Npcs
 
                 // Only players with a recorded mission failure are respawned. All players get
                 // CanRespawn set.
-                if (Program.MyGamePlayerCollection[i].MyMissionFailure != MissionFailure.Unknown)
+                if (Program.MyGamePlayerCollection[i].MyMissionFailure != MissionFailureType.None)
                 {
                     Program.MyGamePlayerCollection[i].Respawn();
                 }

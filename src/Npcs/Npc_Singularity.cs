@@ -8,7 +8,7 @@ using Microsoft.Xna.Framework.Net;
 using OD_Online.Collision_Detection;
 using OD_Online.Game;
 using OD_Online.Materials;
-using Program = OD_Online.Game.Program;
+using Program = OD_Online.Program;
 
 namespace OD_Online.Npcs
 {

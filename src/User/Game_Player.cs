@@ -8,7 +8,6 @@ using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Net;
-using Microsoft.Xna.Framework.Storage;
 using OD_Online.Collision_Detection;
 using OD_Online.Game;
 using OD_Online.Game_Pieces;
@@ -395,9 +394,9 @@ namespace OD_Online.User
                     // counts from zero.
                     timeInDeath = 0;
 
-                    // In deathmatch, being alive for even one update turns respawning off. After
+                    // In a cooperative game, being alive for even one update turns respawning off. After
                     // that, a death is final for the rest of the game.
-                    if (Program.MyGameType == GameType.DeathMatch)
+                    if (Program.MyGameType == GameType.Cooperative)
                     {
                         canRespawn = false;
                     }
@@ -872,13 +871,13 @@ namespace OD_Online.User
                     MyNpcTargetStructure = new Npc_Target(this);
                 }
             }
-            // Targeting treats a player as an enemy unless the game is deathmatch or that player
-            // is on the same team. In deathmatch, no player is ever locked onto.
+            // Targeting treats a player as an enemy unless the game is cooperative or that player
+            // is on the same team. In a cooperative game, no player is ever locked onto.
             for (Int32 i = 0; i < Program.MyGamePlayerCollection.Count; i++)
             {
                 Game_Player gamePlayer = Program.MyGamePlayerCollection[i];
                 Boolean nondead = true;
-                if (Program.MyGameType == GameType.DeathMatch)
+                if (Program.MyGameType == GameType.Cooperative)
                 {
                     nondead = false;
                 }

@@ -243,7 +243,7 @@ namespace OD_Online.User
                 {
                     laserBeam = this.MyLaserBeams[i];
 
-                    if (this.MyGamePlayer.MyMissionFailure == Program.MissionFailure.None)
+                    if (this.MyGamePlayer.MyMissionFailure == MissionFailureType.None)
                     {
                         // Only the next unfired shot reacts to input.
                         if (this.idxLaserBeam == i)

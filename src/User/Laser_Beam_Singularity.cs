@@ -10,7 +10,6 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
 using Microsoft.Xna.Framework.Net;
-using Microsoft.Xna.Framework.Storage;
 #endregion
 
 namespace OD_Online.User
@@ -336,12 +335,12 @@ namespace OD_Online.User
                         bool checkGamePlayer = true;
 
                         // The beam has travelled past the distance to the target chosen in Fire,
-                        // so that target is hit. Rival players are never hit in single player, and
+                        // so that target is hit. Rival players are never hit in a cooperative game, and
                         // in team deathmatch players 0 and 1 and players 2 and 3 cannot hit their
                         // own teammates.
                         if (length > MyDetonationDistance)
                         {
-                            if (Program.MyGameType == GameType.SinglePlayer)
+                            if (Program.MyGameType == GameType.Cooperative)
                             {
                                 checkGamePlayer = false;
                             }
@@ -370,7 +369,7 @@ namespace OD_Online.User
                                     MyGamePlayerTarget.MyShrapnelManager.IsExploding = true;
                                     // Only the first defeat is recorded, so a player already
                                     // failed keeps the first shooter's ID.
-                                    if (MyGamePlayerTarget.MyMissionFailure == MissionFailureType.NoFailure)
+                                    if (MyGamePlayerTarget.MyMissionFailure == MissionFailureType.None)
                                     {
                                         MyGamePlayerTarget.HitByLaserBeamGamePlayerSourceID = this.MyGamePlayerParent.MyID;
                                         MyGamePlayerTarget.MyMissionFailure = MissionFailureType.DefeatByRival;

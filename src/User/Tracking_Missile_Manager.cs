@@ -121,7 +121,7 @@ namespace OD_Online.User
 
                     // if this is the current missile being examined and nothing special is going on with my GamePlayer, then allow targeting and attack commands to be issued...
 
-                    if (MyGamePlayer.MyMissionFailure == MissionFailure.None && idxTrackingMissile == i)
+                    if (MyGamePlayer.MyMissionFailure == MissionFailureType.None && idxTrackingMissile == i)
                     {
                         // current missile to examine...
 

@@ -1,5 +1,4 @@
 using Microsoft.Xna.Framework;
-using Microsoft.Xna.Framework.Storage;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.GamerServices;
@@ -801,14 +800,14 @@ namespace OD_Online.User
                                 if (dist < Program.GamePlayer.TrackingMissileDetonationRadius)
                                 {
                                     // A defeat is recorded only once. It needs the target's
-                                    // shrapnel to be not yet exploding and the mission to still be
-                                    // Active. Otherwise the missile keeps flying.
+                                    // shrapnel to be not yet exploding and no mission failure yet.
+                                    // Otherwise the missile keeps flying.
                                     if (MyGamePlayerTarget.MyShrapnelManager.IsExploding == false)
                                     {
                                         MyGamePlayerTarget.MyShrapnelManager.IsExploding = true;
 
 
-                                        if (MyGamePlayerTarget.MyMissionFailure == MissionFailureType.Active)
+                                        if (MyGamePlayerTarget.MyMissionFailure == MissionFailureType.None)
                                         {
                                             MyGamePlayerTarget.MyMissionFailure = MissionFailureType.DefeatByRival;
 

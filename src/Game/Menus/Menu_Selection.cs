@@ -383,7 +383,7 @@ namespace OD_Online.Game.Menus
                                 {
                                     MyNetworkSessionProperties[0] = (int)Program.MyGameType;
 
-                                    MyNetworkSessionProperties[1] = (int)DifficultyLevel.Adept;
+                                    MyNetworkSessionProperties[1] = (int)NpcDifficultyLevel.Adept;
 
                                     Program.NumberMatches.Cooperative.AdeptCount = matchesAvailable();
 
@@ -406,7 +406,7 @@ namespace OD_Online.Game.Menus
                                 {
                                     MyNetworkSessionProperties[0] = (int)Program.MyGameType;
 
-                                    MyNetworkSessionProperties[1] = (int)DifficultyLevel.Adept;
+                                    MyNetworkSessionProperties[1] = (int)NpcDifficultyLevel.Adept;
 
                                     Program.NumberMatches.FreeForAll.AdeptCount = matchesAvailable();
 
@@ -429,7 +429,7 @@ namespace OD_Online.Game.Menus
                                 {
                                     MyNetworkSessionProperties[0] = (int)Program.MyGameType;
 
-                                    MyNetworkSessionProperties[1] = (int)DifficultyLevel.Adept;
+                                    MyNetworkSessionProperties[1] = (int)NpcDifficultyLevel.Adept;
 
                                     Program.NumberMatches.TeamDeathMatch.AdeptCount = matchesAvailable();
 
@@ -455,7 +455,7 @@ namespace OD_Online.Game.Menus
                                 {
                                     MyNetworkSessionProperties[0] = (int)Program.MyGameType;
 
-                                    MyNetworkSessionProperties[1] = (int)DifficultyLevel.Elite;
+                                    MyNetworkSessionProperties[1] = (int)NpcDifficultyLevel.Elite;
 
                                     Program.NumberMatches.Cooperative.EliteCount = matchesAvailable();
 
@@ -478,7 +478,7 @@ namespace OD_Online.Game.Menus
                                 {
                                     MyNetworkSessionProperties[0] = (int)Program.MyGameType;
 
-                                    MyNetworkSessionProperties[1] = (int)DifficultyLevel.Elite;
+                                    MyNetworkSessionProperties[1] = (int)NpcDifficultyLevel.Elite;
 
                                     Program.NumberMatches.FreeForAll.EliteCount = matchesAvailable();
 
@@ -501,7 +501,7 @@ namespace OD_Online.Game.Menus
                                 {
                                     MyNetworkSessionProperties[0] = (int)Program.MyGameType;
 
-                                    MyNetworkSessionProperties[1] = (int)DifficultyLevel.Elite;
+                                    MyNetworkSessionProperties[1] = (int)NpcDifficultyLevel.Elite;
 
                                     Program.NumberMatches.TeamDeathMatch.EliteCount = matchesAvailable();
 
@@ -527,7 +527,7 @@ namespace OD_Online.Game.Menus
                                 {
                                     MyNetworkSessionProperties[0] = (int)Program.MyGameType;
 
-                                    MyNetworkSessionProperties[1] = (int)DifficultyLevel.Experienced;
+                                    MyNetworkSessionProperties[1] = (int)NpcDifficultyLevel.Experienced;
 
                                     Program.NumberMatches.Cooperative.ExperiencedCount = matchesAvailable();
 
@@ -550,7 +550,7 @@ namespace OD_Online.Game.Menus
                                 {
                                     MyNetworkSessionProperties[0] = (int)Program.MyGameType;
 
-                                    MyNetworkSessionProperties[1] = (int)DifficultyLevel.Experienced;
+                                    MyNetworkSessionProperties[1] = (int)NpcDifficultyLevel.Experienced;
 
                                     Program.NumberMatches.FreeForAll.ExperiencedCount = matchesAvailable();
 
@@ -573,7 +573,7 @@ namespace OD_Online.Game.Menus
                                 {
                                     MyNetworkSessionProperties[0] = (int)Program.MyGameType;
 
-                                    MyNetworkSessionProperties[1] = (int)DifficultyLevel.Experienced;
+                                    MyNetworkSessionProperties[1] = (int)NpcDifficultyLevel.Experienced;
 
                                     Program.NumberMatches.TeamDeathMatch.ExperiencedCount = matchesAvailable();
 
@@ -601,7 +601,7 @@ namespace OD_Online.Game.Menus
                                 {
                                     MyNetworkSessionProperties[0] = (int)Program.MyGameType;
 
-                                    MyNetworkSessionProperties[1] = (int)DifficultyLevel.NewRecruit;
+                                    MyNetworkSessionProperties[1] = (int)NpcDifficultyLevel.NewRecruit;
 
                                     Program.NumberMatches.Cooperative.NewRecruitCount = matchesAvailable();
 
@@ -624,7 +624,7 @@ namespace OD_Online.Game.Menus
                                 {
                                     MyNetworkSessionProperties[0] = (int)Program.MyGameType;
 
-                                    MyNetworkSessionProperties[1] = (int)DifficultyLevel.NewRecruit;
+                                    MyNetworkSessionProperties[1] = (int)NpcDifficultyLevel.NewRecruit;
 
                                     Program.NumberMatches.FreeForAll.NewRecruitCount = matchesAvailable();
 
@@ -647,7 +647,7 @@ namespace OD_Online.Game.Menus
                                 {
                                     MyNetworkSessionProperties[0] = (int)Program.MyGameType;
 
-                                    MyNetworkSessionProperties[1] = (int)DifficultyLevel.NewRecruit;
+                                    MyNetworkSessionProperties[1] = (int)NpcDifficultyLevel.NewRecruit;
 
                                     Program.NumberMatches.TeamDeathMatch.NewRecruitCount = matchesAvailable();
 
@@ -673,7 +673,7 @@ namespace OD_Online.Game.Menus
                                 {
                                     MyNetworkSessionProperties[0] = (int)Program.MyGameType;
 
-                                    MyNetworkSessionProperties[1] = (int)DifficultyLevel.Rookie;
+                                    MyNetworkSessionProperties[1] = (int)NpcDifficultyLevel.Rookie;
 
                                     Program.NumberMatches.Cooperative.RookieCount = matchesAvailable();
 
@@ -696,7 +696,7 @@ namespace OD_Online.Game.Menus
                                 {
                                     MyNetworkSessionProperties[0] = (int)Program.MyGameType;
 
-                                    MyNetworkSessionProperties[1] = (int)DifficultyLevel.Rookie;
+                                    MyNetworkSessionProperties[1] = (int)NpcDifficultyLevel.Rookie;
 
                                     Program.NumberMatches.FreeForAll.RookieCount = matchesAvailable();
 
@@ -719,7 +719,7 @@ namespace OD_Online.Game.Menus
                                 {
                                     MyNetworkSessionProperties[0] = (int)Program.MyGameType;
 
-                                    MyNetworkSessionProperties[1] = (int)DifficultyLevel.Rookie;
+                                    MyNetworkSessionProperties[1] = (int)NpcDifficultyLevel.Rookie;
 
                                     Program.NumberMatches.TeamDeathMatch.RookieCount = matchesAvailable();
 
@@ -745,7 +745,7 @@ namespace OD_Online.Game.Menus
                                 {
                                     MyNetworkSessionProperties[0] = (int)Program.MyGameType;
 
-                                    MyNetworkSessionProperties[1] = (int)DifficultyLevel.Valiant;
+                                    MyNetworkSessionProperties[1] = (int)NpcDifficultyLevel.Valiant;
 
                                     Program.NumberMatches.Cooperative.ValiantCount = matchesAvailable();
 
@@ -768,7 +768,7 @@ namespace OD_Online.Game.Menus
                                 {
                                     MyNetworkSessionProperties[0] = (int)Program.MyGameType;
 
-                                    MyNetworkSessionProperties[1] = (int)DifficultyLevel.Valiant;
+                                    MyNetworkSessionProperties[1] = (int)NpcDifficultyLevel.Valiant;
 
                                     Program.NumberMatches.FreeForAll.ValiantCount = matchesAvailable();
 
@@ -791,7 +791,7 @@ namespace OD_Online.Game.Menus
                                 {
                                     MyNetworkSessionProperties[0] = (int)Program.MyGameType;
 
-                                    MyNetworkSessionProperties[1] = (int)DifficultyLevel.Valiant;
+                                    MyNetworkSessionProperties[1] = (int)NpcDifficultyLevel.Valiant;
 
                                     Program.NumberMatches.TeamDeathMatch.ValiantCount = matchesAvailable();
 
