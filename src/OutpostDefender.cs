@@ -1842,8 +1842,8 @@ namespace OD_Online
             {
                 Program.MyScene = new Scene_V5();
                 sceneLoaded = true;
+                Program.MyGameState = GameState.DrawGameLobbySceneLoaded;
             }
-            Program.MyGameState = GameState.DrawGameLobbySceneLoaded;
         }
         void InitializeGameLobby()
         {

@@ -1068,16 +1068,16 @@ namespace OD_Online.Game
                 }
 
                 remainingScore = updateTime;
-                // One slot per divisor. Program.HundredKDivisors must not have more entries than
+                // One slot per divisor. Program.OneMDivisors must not have more entries than
                 // raUpdateTime has slots.
-                for (int jdx = 0; jdx < Program.HundredKDivisors.Length; jdx++)
+                for (int jdx = 0; jdx < Program.OneMDivisors.Length; jdx++)
                 {
-                    currentDigit = remainingScore / Program.HundredKDivisors[jdx];
+                    currentDigit = remainingScore / Program.OneMDivisors[jdx];
                     game.MySpriteBatch.Draw(Program.Textures.AlphaNumeric.Digits[currentDigit],
                                       raUpdateTime[colIdx++],
                                       PrintColor);
 
-                    remainingScore -= currentDigit * Program.HundredKDivisors[jdx];
+                    remainingScore -= currentDigit * Program.OneMDivisors[jdx];
                 }
 
 
@@ -1103,14 +1103,14 @@ namespace OD_Online.Game
                 }
 
                 remainingScore = drawTime;
-                for (int jdx = 0; jdx < Program.HundredKDivisors.Length; jdx++)
+                for (int jdx = 0; jdx < Program.OneMDivisors.Length; jdx++)
                 {
-                    currentDigit = remainingScore / Program.HundredKDivisors[jdx];
+                    currentDigit = remainingScore / Program.OneMDivisors[jdx];
                     game.MySpriteBatch.Draw(Program.Textures.AlphaNumeric.Digits[currentDigit],
                                       raDrawTime[colIdx++],
                                       PrintColor);
 
-                    remainingScore -= currentDigit * Program.HundredKDivisors[jdx];
+                    remainingScore -= currentDigit * Program.OneMDivisors[jdx];
                 }
             }
 
@@ -1150,14 +1150,14 @@ namespace OD_Online.Game
                 }
 
                 remainingScore = drawTime2;
-                for (int jdx = 0; jdx < Program.HundredKDivisors.Length; jdx++)
+                for (int jdx = 0; jdx < Program.OneMDivisors.Length; jdx++)
                 {
-                    currentDigit = remainingScore / Program.HundredKDivisors[jdx];
+                    currentDigit = remainingScore / Program.OneMDivisors[jdx];
                     game.MySpriteBatch.Draw(Program.Textures.AlphaNumeric.Digits[currentDigit],
                                       raDrawTime2[colIdx++],
                                       PrintColor);
 
-                    remainingScore -= currentDigit * Program.HundredKDivisors[jdx];
+                    remainingScore -= currentDigit * Program.OneMDivisors[jdx];
                 }
             }
 

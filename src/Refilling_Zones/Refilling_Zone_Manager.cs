@@ -42,7 +42,10 @@ namespace OD_Online.Refilling_Zones
         }
         public void Draw(OD_Online.Game.Camera camera)
         {
-
+            for (int i = 0; i < MyRefillingZones.Count; i++)
+            {
+                MyRefillingZones[i].Draw(camera);
+            }
         }
     }
 }

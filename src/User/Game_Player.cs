@@ -1112,7 +1112,8 @@ namespace OD_Online.User
                 MyScore += .001f;
             } // endif
 
-			// Round-complete points are reset to 0 on every local update.
+			// Round-complete points go to the local player's score, then are reset to 0.
+			MyScore += Program.RoundManager.RoundCompletePoints;
 			Program.RoundManager.RoundCompletePoints = 0;
             // In free-for-all, the first local player whose score passes MissionSuccessPoints ends
             // the game.

@@ -1,0 +1,99 @@
+using System.IO.IsolatedStorage;
+using Xunit;
+
+namespace OD_Online.Tests
+{
+    public class DifficultyAndOptionsTests
+    {
+        [Theory]
+        [InlineData(NpcDifficultyLevel.NewRecruit, 12000, 10, 20, -5f, -15f, 10)]
+        [InlineData(NpcDifficultyLevel.Valiant, 27000, 5, 10, -45f, -52f, 20)]
+        [InlineData(NpcDifficultyLevel.None, 18000, 10, 20, -5f, -20f, 0)]
+        [InlineData((NpcDifficultyLevel)99, 18000, 10, 20, -5f, -20f, 7)]
+        public void TheDifficultyTablesGiveTheirEndsAndDefaults(NpcDifficultyLevel level, int successPoints, int missiles, int lasers, float round0Speed, float maxSpeed, int rounds)
+        {
+            NpcDifficultyLevel saved = Program.MyNpcDifficultyLevel;
+            Program.MyNpcDifficultyLevel = level;
+            try
+            {
+                Assert.Equal(successPoints, Program.MissionSuccessPoints);
+                Assert.Equal(missiles, Program.NumberMissilesAtStart);
+                Assert.Equal(lasers, Program.NumberLaserBeamsAtStart);
+                Assert.Equal(round0Speed, Program.Npc.Round0MissileSpeed);
+                Assert.Equal(maxSpeed, Program.Npc.MaxMissileSpeed);
+                Assert.Equal(rounds, Program.RoundManager.MaxRounds);
+            }
+            finally
+            {
+                Program.MyNpcDifficultyLevel = saved;
+            }
+        }
+
+        static void EnsureOptionStates()
+        {
+            Program.OptionStates.ButtonFire ??= new OptionState(false);
+            Program.OptionStates.LookInversion ??= new OptionState(false);
+            Program.OptionStates.OnlineSession ??= new OptionState(true);
+            Program.OptionStates.PlayMusic ??= new OptionState(true);
+        }
+
+        [Fact]
+        public void SavedOptionsAreLoadedBackAndAShortFileLeavesTheRestAtTheirDefaults()
+        {
+            EnsureOptionStates();
+            bool[] before = { Program.OptionStates.ButtonFire.MyState, Program.OptionStates.LookInversion.MyState, Program.OptionStates.OnlineSession.MyState, Program.OptionStates.PlayMusic.MyState };
+            GameType gameType = Program.MyGameType;
+            NpcDifficultyLevel level = Program.MyNpcDifficultyLevel;
+            try
+            {
+                Program.OptionStates.ButtonFire.MyState = true;
+                Program.OptionStates.LookInversion.MyState = true;
+                Program.OptionStates.OnlineSession.MyState = false;
+                Program.OptionStates.PlayMusic.MyState = false;
+                Program.MyGameType = GameType.TeamDeathMatch;
+                Program.MyNpcDifficultyLevel = NpcDifficultyLevel.Valiant;
+                Program.IO.SaveOptions();
+
+                Program.OptionStates.ButtonFire.MyState = false;
+                Program.OptionStates.LookInversion.MyState = false;
+                Program.OptionStates.OnlineSession.MyState = true;
+                Program.OptionStates.PlayMusic.MyState = true;
+                Program.MyGameType = GameType.Cooperative;
+                Program.MyNpcDifficultyLevel = NpcDifficultyLevel.NewRecruit;
+                Program.IO.LoadOptions();
+
+                Assert.True(Program.OptionStates.ButtonFire.MyState);
+                Assert.True(Program.OptionStates.LookInversion.MyState);
+                Assert.False(Program.OptionStates.OnlineSession.MyState);
+                Assert.False(Program.OptionStates.PlayMusic.MyState);
+                Assert.Equal(GameType.TeamDeathMatch, Program.MyGameType);
+                Assert.Equal(NpcDifficultyLevel.Valiant, Program.MyNpcDifficultyLevel);
+
+                // Two options only: firing method on, look inversion off.
+                using (IsolatedStorageFile store = IsolatedStorageFile.GetUserStoreForApplication())
+                using (IsolatedStorageFileStream file = store.CreateFile(Program.osFileName))
+                {
+                    file.Write(new byte[] { 1, 2 }, 0, 2);
+                }
+                Program.IO.LoadOptions();
+
+                Assert.True(Program.OptionStates.ButtonFire.MyState);
+                Assert.False(Program.OptionStates.LookInversion.MyState);
+                Assert.True(Program.OptionStates.OnlineSession.MyState);
+                Assert.True(Program.OptionStates.PlayMusic.MyState);
+                Assert.Equal(GameType.FreeForAll, Program.MyGameType);
+                Assert.Equal(NpcDifficultyLevel.Rookie, Program.MyNpcDifficultyLevel);
+            }
+            finally
+            {
+                Program.OptionStates.ButtonFire.MyState = before[0];
+                Program.OptionStates.LookInversion.MyState = before[1];
+                Program.OptionStates.OnlineSession.MyState = before[2];
+                Program.OptionStates.PlayMusic.MyState = before[3];
+                Program.MyGameType = gameType;
+                Program.MyNpcDifficultyLevel = level;
+                Program.IO.SaveOptions();
+            }
+        }
+    }
+}
