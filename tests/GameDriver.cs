@@ -43,15 +43,17 @@ namespace OD_Online.Tests
         /// <summary>Starts the game once, as Main does, and runs it to the main menu.</summary>
         public static void ToMainMenu()
         {
-            if (started == null || started != Program.MyOutpostDefender || Exited)
+            if (started == null || Exited)
             {
+                started?.Dispose();
                 Start();
             }
-            if (Program.MyGameState != GameState.DrawMainMenu)
+            ReleaseAll();
+            // A test left elsewhere: back out as a player would (B leaves the lobby's menu).
+            for (int i = 0; i < 6 && Program.MyGameState != GameState.DrawMainMenu && Program.MyGameState != GameState.InitializeMainMenu && Program.MyGameState != GameState.LoadContent; i++)
             {
-                ReleaseAll();
-                Press(Buttons.Back);
-                Press(Buttons.Back);
+                Press(Program.MyGameState == GameState.DrawNotReadyGameLobby ? Buttons.B : Buttons.Back);
+                Frames(20);
             }
             RunUntil(() => Program.MyGameState == GameState.DrawMainMenu, 2000);
         }
@@ -133,6 +135,48 @@ namespace OD_Online.Tests
         public static void Axis(int axis, float value)
         {
             SDL_JoystickSetVirtualAxis(pad, axis, (short)(value * 32767));
+        }
+
+        /// <summary>One of the game's menus, by the name of its property on OutpostDefender.</summary>
+        public static Game.Menus.Menu_Selection_Manager Menu(string name)
+        {
+            return (Game.Menus.Menu_Selection_Manager)typeof(OutpostDefender).GetProperty(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Game);
+        }
+
+        public static int Highlighted(string menu)
+        {
+            return Menu(menu).MyMenuSelections.FindIndex(selection => selection.IsHighLighted);
+        }
+
+        /// <summary>Moves a menu's highlight with the D-pad to an entry, stays a while and presses A.</summary>
+        public static void Choose(string menu, int index, int hoverFrames = 0)
+        {
+            for (int i = 0; i < 10 && Highlighted(menu) != index; i++)
+            {
+                Press(Highlighted(menu) < index ? Buttons.DPadDown : Buttons.DPadUp);
+            }
+            Assert.Equal(index, Highlighted(menu));
+            Frames(hoverFrames);
+            Press(Buttons.A);
+        }
+
+        /// <summary>From the main menu: Host, a game type and a difficulty, to the lobby.</summary>
+        public static void HostMatch(int gameType, int difficulty)
+        {
+            ToMainMenu();
+            Choose("MyMainMenuSelectionManager", 1);
+            RunUntil(() => Program.MyGameState == GameState.DrawSelectGameType, 100);
+            Choose("MyGameTypeSelectionManager", gameType);
+            RunUntil(() => Program.MyGameState == GameState.DrawSelectDifficultyLevel, 100);
+            Choose("MyDifficultyLevelSelectionManager", difficulty);
+            RunUntil(() => Program.MyGameState == GameState.DrawNotReadyGameLobby, 100);
+        }
+
+        /// <summary>From the lobby: Ready Up, the scene load and the count-down, to play.</summary>
+        public static void ReadyUp()
+        {
+            Choose("MyGameLobbySelectionManager", 0);
+            RunUntil(() => Program.MyGameState == GameState.PlayingGame, 3000);
         }
 
         public static void ReleaseAll()
