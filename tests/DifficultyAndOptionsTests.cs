@@ -37,6 +37,16 @@ namespace OD_Online.Tests
             Program.OptionStates.PlayMusic ??= new OptionState(true);
         }
 
+        static void AssertOptions(bool buttonFire, bool lookInversion, bool online, bool music, GameType gameType, NpcDifficultyLevel level)
+        {
+            Assert.Equal(buttonFire, Program.OptionStates.ButtonFire.MyState);
+            Assert.Equal(lookInversion, Program.OptionStates.LookInversion.MyState);
+            Assert.Equal(online, Program.OptionStates.OnlineSession.MyState);
+            Assert.Equal(music, Program.OptionStates.PlayMusic.MyState);
+            Assert.Equal(gameType, Program.MyGameType);
+            Assert.Equal(level, Program.MyNpcDifficultyLevel);
+        }
+
         [Fact]
         public void SavedOptionsAreLoadedBackAndAShortFileLeavesTheRestAtTheirDefaults()
         {
@@ -62,12 +72,7 @@ namespace OD_Online.Tests
                 Program.MyNpcDifficultyLevel = NpcDifficultyLevel.NewRecruit;
                 Program.IO.LoadOptions();
 
-                Assert.True(Program.OptionStates.ButtonFire.MyState);
-                Assert.True(Program.OptionStates.LookInversion.MyState);
-                Assert.False(Program.OptionStates.OnlineSession.MyState);
-                Assert.False(Program.OptionStates.PlayMusic.MyState);
-                Assert.Equal(GameType.TeamDeathMatch, Program.MyGameType);
-                Assert.Equal(NpcDifficultyLevel.Valiant, Program.MyNpcDifficultyLevel);
+                AssertOptions(true, true, false, false, GameType.TeamDeathMatch, NpcDifficultyLevel.Valiant);
 
                 // Two options only: firing method on, look inversion off.
                 using (IsolatedStorageFile store = IsolatedStorageFile.GetUserStoreForApplication())
@@ -77,12 +82,7 @@ namespace OD_Online.Tests
                 }
                 Program.IO.LoadOptions();
 
-                Assert.True(Program.OptionStates.ButtonFire.MyState);
-                Assert.False(Program.OptionStates.LookInversion.MyState);
-                Assert.True(Program.OptionStates.OnlineSession.MyState);
-                Assert.True(Program.OptionStates.PlayMusic.MyState);
-                Assert.Equal(GameType.FreeForAll, Program.MyGameType);
-                Assert.Equal(NpcDifficultyLevel.Rookie, Program.MyNpcDifficultyLevel);
+                AssertOptions(true, false, true, true, GameType.FreeForAll, NpcDifficultyLevel.Rookie);
             }
             finally
             {
