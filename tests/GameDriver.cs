@@ -93,7 +93,7 @@ namespace OD_Online.Tests
             int index = SDL_JoystickAttachVirtual(2, 6, ButtonOrder.Length, 0);
             byte[] guid = new byte[64];
             SDL_JoystickGetGUIDString(SDL_JoystickGetDeviceGUID(index), guid, guid.Length);
-            SDL_GameControllerAddMapping(Encoding.ASCII.GetString(guid).TrimEnd('\0') + ",Test Pad,a:b0,b:b1,x:b2,y:b3,back:b4,guide:b5,start:b6,leftstick:b7,rightstick:b8,leftshoulder:b9,rightshoulder:b10,dpup:b11,dpdown:b12,dpleft:b13,dpright:b14,leftx:a0,lefty:a1,rightx:a2,righty:a3,lefttrigger:a4,righttrigger:a5,");
+            SDL_GameControllerAddMapping(Encoding.ASCII.GetString(guid).TrimEnd('\0') + ",Test Pad,a:b0,b:b1,x:b2,y:b3,back:b4,guide:b5,start:b6,leftstick:b7,rightstick:b8,leftshoulder:b9,rightshoulder:b10,dpup:b11,dpdown:b12,dpleft:b13,dpright:b14,leftx:a0,lefty:a1,rightx:a2,righty:a3,lefttrigger:+a4,righttrigger:+a5,");
             pad = SDL_JoystickOpen(index);
             RunUntil(() => GamePad.GetState(PlayerIndex.One).IsConnected, 10);
         }
@@ -131,7 +131,7 @@ namespace OD_Online.Tests
             Frames(2);
         }
 
-        /// <summary>Sets an axis, -1..1 (triggers 0..1); SDL's y axes point down.</summary>
+        /// <summary>Sets an axis, -1..1 (triggers 0..1, released at 0); SDL's y axes point down.</summary>
         public static void Axis(int axis, float value)
         {
             SDL_JoystickSetVirtualAxis(pad, axis, (short)(value * 32767));
