@@ -426,8 +426,7 @@ namespace OD_Online.Npcs
                         // The countdown runs from 30 down to below zero, so the next round starts
                         // about 31 frames after completion.
                         if ((Program.RoundManager.RoundCompleteTime < 0) &&
-                            (Program.RoundManager.CurrentRoundNumber <
-                            Program.RoundManager.MaxRounds))
+                            !Program.GameCompleted)
                         {
                             short nextLevel = Program.RoundManager.CurrentRoundNumber; nextLevel++;
 
