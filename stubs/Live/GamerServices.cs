@@ -10,8 +10,7 @@ namespace Microsoft.Xna.Framework.GamerServices
     public enum GamerPrivilegeSetting
     {
         Blocked,
-        Everyone,
-        FriendsOnly
+        Everyone
     }
 
     public class GamerPrivileges

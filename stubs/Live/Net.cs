@@ -20,19 +20,13 @@ namespace Microsoft.Xna.Framework.Net
 
     public enum NetworkSessionType
     {
-        Local,
         SystemLink,
-        PlayerMatch,
-        Ranked
+        PlayerMatch
     }
 
     public enum SendDataOptions
     {
-        None,
-        Reliable,
-        InOrder,
-        ReliableInOrder,
-        Chat
+        None
     }
 
     public class NetworkException : Exception
@@ -209,9 +203,8 @@ namespace Microsoft.Xna.Framework.Net
         readonly List<LocalNetworkGamer> localGamers = new List<LocalNetworkGamer>();
         EventHandler<GamerJoinedEventArgs> gamerJoined;
 
-        NetworkSession(NetworkSessionType sessionType, NetworkSessionProperties properties)
+        NetworkSession(NetworkSessionProperties properties)
         {
-            SessionType = sessionType;
             SessionProperties = properties;
             SessionState = NetworkSessionState.Lobby;
         }
@@ -219,7 +212,7 @@ namespace Microsoft.Xna.Framework.Net
         // Hosts a session on this console with every signed-in gamer, up to maxLocalGamers.
         public static NetworkSession Create(NetworkSessionType sessionType, int maxLocalGamers, int maxGamers, int privateGamerSlots, NetworkSessionProperties sessionProperties)
         {
-            NetworkSession session = new NetworkSession(sessionType, sessionProperties);
+            NetworkSession session = new NetworkSession(sessionProperties);
             for (int i = 0; i < 4 && session.localGamers.Count < maxLocalGamers; i++)
             {
                 SignedInGamer signedInGamer = Gamer.SignedInGamers[(PlayerIndex)i];
@@ -248,8 +241,6 @@ namespace Microsoft.Xna.Framework.Net
         {
             throw new NetworkException("The session is no longer available.");
         }
-
-        public NetworkSessionType SessionType { get; private set; }
 
         public NetworkSessionProperties SessionProperties { get; private set; }
 
