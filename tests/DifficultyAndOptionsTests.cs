@@ -37,6 +37,16 @@ namespace OD_Online.Tests
             Program.OptionStates.PlayMusic ??= new OptionState(true);
         }
 
+        static void SetOptions(bool buttonFire, bool lookInversion, bool online, bool music, GameType gameType, NpcDifficultyLevel level)
+        {
+            Program.OptionStates.ButtonFire.MyState = buttonFire;
+            Program.OptionStates.LookInversion.MyState = lookInversion;
+            Program.OptionStates.OnlineSession.MyState = online;
+            Program.OptionStates.PlayMusic.MyState = music;
+            Program.MyGameType = gameType;
+            Program.MyNpcDifficultyLevel = level;
+        }
+
         static void AssertOptions(bool buttonFire, bool lookInversion, bool online, bool music, GameType gameType, NpcDifficultyLevel level)
         {
             Assert.Equal(buttonFire, Program.OptionStates.ButtonFire.MyState);
@@ -56,20 +66,10 @@ namespace OD_Online.Tests
             NpcDifficultyLevel level = Program.MyNpcDifficultyLevel;
             try
             {
-                Program.OptionStates.ButtonFire.MyState = true;
-                Program.OptionStates.LookInversion.MyState = true;
-                Program.OptionStates.OnlineSession.MyState = false;
-                Program.OptionStates.PlayMusic.MyState = false;
-                Program.MyGameType = GameType.TeamDeathMatch;
-                Program.MyNpcDifficultyLevel = NpcDifficultyLevel.Valiant;
+                SetOptions(true, true, false, false, GameType.TeamDeathMatch, NpcDifficultyLevel.Valiant);
                 Program.IO.SaveOptions();
 
-                Program.OptionStates.ButtonFire.MyState = false;
-                Program.OptionStates.LookInversion.MyState = false;
-                Program.OptionStates.OnlineSession.MyState = true;
-                Program.OptionStates.PlayMusic.MyState = true;
-                Program.MyGameType = GameType.Cooperative;
-                Program.MyNpcDifficultyLevel = NpcDifficultyLevel.NewRecruit;
+                SetOptions(false, false, true, true, GameType.Cooperative, NpcDifficultyLevel.NewRecruit);
                 Program.IO.LoadOptions();
 
                 AssertOptions(true, true, false, false, GameType.TeamDeathMatch, NpcDifficultyLevel.Valiant);
@@ -86,12 +86,7 @@ namespace OD_Online.Tests
             }
             finally
             {
-                Program.OptionStates.ButtonFire.MyState = before[0];
-                Program.OptionStates.LookInversion.MyState = before[1];
-                Program.OptionStates.OnlineSession.MyState = before[2];
-                Program.OptionStates.PlayMusic.MyState = before[3];
-                Program.MyGameType = gameType;
-                Program.MyNpcDifficultyLevel = level;
+                SetOptions(before[0], before[1], before[2], before[3], gameType, level);
                 Program.IO.SaveOptions();
             }
         }

@@ -92,8 +92,7 @@ namespace OD_Online.Tests
                 Assert.Equal(start, player.MyPosition);
                 GameDriver.Axis(GameDriver.LeftY, 0);
 
-                GameDriver.Press(Buttons.Back);
-                GameDriver.RunUntil(() => Program.MyGameState == GameState.DrawMainMenu, 10);
+                GameDriver.LeaveToMainMenu();
             }
             finally
             {
@@ -142,8 +141,7 @@ namespace OD_Online.Tests
                 Assert.Equal(MissionFailureType.DeathByCollision, player.MyMissionFailure);
                 Assert.InRange(player.MyPosition.Z, 790, 840);
 
-                GameDriver.Press(Buttons.Back);
-                GameDriver.RunUntil(() => Program.MyGameState == GameState.DrawMainMenu, 10);
+                GameDriver.LeaveToMainMenu();
             }
             finally
             {
@@ -175,8 +173,7 @@ namespace OD_Online.Tests
             Assert.True(player.IsExploding);
             Assert.InRange(player.MyPosition.Z, Program.GamePlayer.zMin - 60, Program.GamePlayer.zMin + 10);
 
-            GameDriver.Press(Buttons.Back);
-            GameDriver.RunUntil(() => Program.MyGameState == GameState.DrawMainMenu, 10);
+            GameDriver.LeaveToMainMenu();
         }
     }
 }

@@ -131,6 +131,13 @@ namespace OD_Online.Tests
             Frames(2);
         }
 
+        /// <summary>Back from the lobby or from play: the game returns to the main menu.</summary>
+        public static void LeaveToMainMenu()
+        {
+            Press(Buttons.Back);
+            RunUntil(() => Program.MyGameState == GameState.DrawMainMenu, 10);
+        }
+
         /// <summary>Sets an axis, -1..1 (triggers 0..1, released at 0); SDL's y axes point down.</summary>
         public static void Axis(int axis, float value)
         {

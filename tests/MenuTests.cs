@@ -114,8 +114,7 @@ namespace OD_Online.Tests
             Assert.Equal(NpcDifficultyLevel.Elite, Program.MyNpcDifficultyLevel);
             GameDriver.Frames(10);
 
-            GameDriver.Press(Buttons.Back);
-            GameDriver.RunUntil(() => Program.MyGameState == GameState.DrawMainMenu, 10);
+            GameDriver.LeaveToMainMenu();
             Assert.Null(GameDriver.Game.MyNetworkSession);
         }
 
@@ -128,8 +127,7 @@ namespace OD_Online.Tests
             GameDriver.Frames(60);
             Assert.Equal(GameState.DrawGameLobbySceneLoaded, Program.MyGameState);
 
-            GameDriver.Press(Buttons.Back);
-            GameDriver.RunUntil(() => Program.MyGameState == GameState.DrawMainMenu, 10);
+            GameDriver.LeaveToMainMenu();
         }
 
         [Fact]

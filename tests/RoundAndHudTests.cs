@@ -39,12 +39,6 @@ namespace OD_Online.Tests
             return Program.MyLocalGamePlayer;
         }
 
-        static void LeaveMatch()
-        {
-            GameDriver.Press(Buttons.Back);
-            GameDriver.RunUntil(() => Program.MyGameState == GameState.DrawMainMenu, 10);
-        }
-
         /// <summary>The way the player flies for its current rotation.</summary>
         static Vector3 Ahead(Game_Player player)
         {
@@ -150,7 +144,7 @@ namespace OD_Online.Tests
             Assert.True(Program.RefillingZones.CanReMissile);
             Assert.InRange(score - player.MyScore, 390, 400);
 
-            LeaveMatch();
+            GameDriver.LeaveToMainMenu();
         }
 
         [Fact]
@@ -171,7 +165,7 @@ namespace OD_Online.Tests
             Assert.True(player.MissionSuccess);
             Assert.True(Program.GameCompleted);
 
-            LeaveMatch();
+            GameDriver.LeaveToMainMenu();
         }
 
         [Fact]
@@ -238,7 +232,7 @@ namespace OD_Online.Tests
             {
                 Program.Textures.FuelGauge.GaugeCenter = gaugeCap;
             }
-            LeaveMatch();
+            GameDriver.LeaveToMainMenu();
         }
 
         [Fact]
@@ -286,7 +280,7 @@ namespace OD_Online.Tests
                 Assert.NotEqual(player.MyColor, At(Screen(), 0.15f, 0.275f));
             }
 
-            LeaveMatch();
+            GameDriver.LeaveToMainMenu();
         }
     }
 }

@@ -21,8 +21,7 @@ namespace OD_Online.Tests
             // Rookie with one gamer: three NPCs, the first three files of the round list.
             Assert.Equal(new[] { "Destroyer", "Tank3", "AlienSpaceShip" }, scene.MyNpcManager.MyNpcs.Select(npc => npc.MyEModel.MyName));
 
-            GameDriver.Press(Buttons.Back);
-            GameDriver.RunUntil(() => Program.MyGameState == GameState.DrawMainMenu, 10);
+            GameDriver.LeaveToMainMenu();
         }
 
         [Fact]
@@ -38,8 +37,7 @@ namespace OD_Online.Tests
                 GameDriver.Frames(30);
                 Assert.Equal(GameState.SceneIOError, Program.MyGameState);
 
-                GameDriver.Press(Buttons.Back);
-                GameDriver.RunUntil(() => Program.MyGameState == GameState.DrawMainMenu, 10);
+                GameDriver.LeaveToMainMenu();
             }
             finally
             {

@@ -88,8 +88,7 @@ namespace OD_Online.Tests
                 GameDriver.Frames(1);
                 Assert.Equal(npcsLeft - 1, Program.MyScene.MyNpcManager.NpcsRemaining);
 
-                GameDriver.Press(Buttons.Back);
-                GameDriver.RunUntil(() => Program.MyGameState == GameState.DrawMainMenu, 10);
+                GameDriver.LeaveToMainMenu();
             }
             finally
             {
@@ -120,8 +119,7 @@ namespace OD_Online.Tests
                 Assert.Equal(lasers - 1, player.MyLaserBeamManager.LaserBeamsRemaining);
                 Assert.InRange(player.MyScore - score, ship.PointsForKill, ship.PointsForKill + 10);
 
-                GameDriver.Press(Buttons.Back);
-                GameDriver.RunUntil(() => Program.MyGameState == GameState.DrawMainMenu, 10);
+                GameDriver.LeaveToMainMenu();
             }
             finally
             {
@@ -181,8 +179,7 @@ namespace OD_Online.Tests
             Assert.InRange(player.MyPosition.Z - spawn.Z, 0, 1000);
             Assert.True(player.MyScore >= 1500);
 
-            GameDriver.Press(Buttons.Back);
-            GameDriver.RunUntil(() => Program.MyGameState == GameState.DrawMainMenu, 10);
+            GameDriver.LeaveToMainMenu();
         }
     }
 }
