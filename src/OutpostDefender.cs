@@ -45,7 +45,6 @@ namespace OD_Online
         SignedInGamer signedInGamer3;
         SignedInGamer signedInGamer4;
         bool signedInGamerFound;
-        bool lastExpired;
         int firedTrackingMissileDisplayTime;
         int insultDisplayTime;
         int complimentDisplayTime;
@@ -89,8 +88,8 @@ namespace OD_Online
         bool requestingJoin;
         bool requestingHost;
         
-        bool CreatingMatchFirstPass;
-        bool FindingMatchFirstPass;
+        bool CreatingMatchFirstPass = true;
+        bool FindingMatchFirstPass = true;
 
         bool sceneLoaded;
         int firedAtTrackingMissileID = -1;
@@ -446,7 +445,7 @@ namespace OD_Online
         }
         private void session_GamerJoined(object sender, GamerJoinedEventArgs e)
         {
-            ((Gamer)e.Gamer).Tag = new Game_Player(MyNetworkSession);
+            ((Gamer)e.Gamer).Tag = new Game_Player(MyNetworkSession, e.Gamer);
 
             Program.MyGamePlayerCollection = new List<Game_Player>();
             if (!Program.GameCompleted)
@@ -457,7 +456,7 @@ namespace OD_Online
                     var player = gamer.Tag as Game_Player;
                     if (player == null)
                     {
-                        player = new Game_Player(MyNetworkSession) { MyNetworkGamer = gamer };
+                        player = new Game_Player(MyNetworkSession, gamer) { MyNetworkGamer = gamer };
 
                         if (gamer.IsLocal)
                         {
@@ -469,7 +468,7 @@ namespace OD_Online
 
                     if (!player.IsReset)
                     {
-                        player = new Game_Player(MyNetworkSession) { MyNetworkGamer = gamer };
+                        player = new Game_Player(MyNetworkSession, gamer) { MyNetworkGamer = gamer };
 
                         if (gamer.IsLocal)
                         {
@@ -572,7 +571,15 @@ namespace OD_Online
             {
                 MyNetworkSessionType = NetworkSessionType.PlayerMatch;
             }
-            MyNetworkSession = NetworkSession.Create(MyNetworkSessionType, Program.MaxLocalGamers, maxGamers, privateGamerSlots, MyNetworkSessionProperties);
+            try
+            {
+                MyNetworkSession = NetworkSession.Create(MyNetworkSessionType, Program.MaxLocalGamers, maxGamers, privateGamerSlots, MyNetworkSessionProperties);
+            }
+            catch (NetworkException)
+            {
+                Program.MyGameState = GameState.CreateGameError;
+                return;
+            }
             MyNetworkSession.AllowHostMigration = true;
             MyNetworkSession.AllowJoinInProgress = true;
             RegisterEvents();
@@ -583,6 +590,7 @@ namespace OD_Online
             {
                 MyNetworkSession.Dispose();
             }
+            MyNetworkSession = null;
             AvailableGames = null;
 
             SetSessionProperties();
@@ -650,7 +658,7 @@ namespace OD_Online
             }
             if (MySignedInGamer == null)
             {
-                if (Gamer.SignedInGamers[PlayerIndex.One] == null)
+                if (Gamer.SignedInGamers[PlayerIndex.One] == null && !Guide.IsVisible)
                 {
                     Guide.ShowSignIn(1, false);
                 }
@@ -675,6 +683,11 @@ namespace OD_Online
                 if (signedInGamer1 != null)
                 {
                     MySignedInGamer = signedInGamer1;
+                }
+                // The sign-in runs on its own; Update calls again until a gamer is signed in.
+                if (MySignedInGamer == null)
+                {
+                    return;
                 }
 
                 String name = MySignedInGamer.DisplayName;
@@ -872,13 +885,13 @@ namespace OD_Online
 
                         if (Program.MyScene != null)
                         {
-                            if (!remoteGamePlayer.IsExpired && lastExpired)
+                            if (!remoteGamePlayer.IsExpired && remoteGamePlayer.LastExpired)
                             {
                                 remoteGamePlayer.MyShrapnelManager.Reset();
                                 remoteGamePlayer.CollisionOccurred = false;
                                 Program.RemoteGamePlayerExpired = true;
                             }
-                            lastExpired = remoteGamePlayer.IsExpired;
+                            remoteGamePlayer.LastExpired = remoteGamePlayer.IsExpired;
                             if (remoteGamePlayer.FuelDepleted)
                             {
                                 Program.MyLocalGamePlayer.MyScore += 500;
@@ -1330,6 +1343,7 @@ namespace OD_Online
             Program.NumberMatches.FreeForAll.RookieSearched = false;
             Program.NumberMatches.FreeForAll.ExperiencedSearched = false;
             Program.NumberMatches.FreeForAll.AdeptSearched = false;
+            Program.NumberMatches.FreeForAll.EliteSearched = false;
             Program.NumberMatches.FreeForAll.ValiantSearched = false;
 
             Program.NumberMatches.TeamDeathMatch.Searched = false;
@@ -1762,8 +1776,12 @@ namespace OD_Online
             }
             else
             {
+                CreatingMatchFirstPass = true;
                 CreateSession();
-                Program.MyGameState = GameState.InitializeGameLobby;
+                if (Program.MyGameState != GameState.CreateGameError)
+                {
+                    Program.MyGameState = GameState.InitializeGameLobby;
+                }
                 sceneLoaded = false;
             }
         }
@@ -1779,6 +1797,7 @@ namespace OD_Online
             }
             else
             {
+                FindingMatchFirstPass = true;
                 FindGame();
                 if (gameFound)
                 {
@@ -2141,7 +2160,14 @@ namespace OD_Online
                 int posted = Program.GameCompleteTime--;
                 if (posted < 0)
                 {
+                    if (IsHost && (MyNetworkSession.SessionState == NetworkSessionState.Playing))
+                    {
+                        MyNetworkSession.EndGame();
+                    }
+                    MyNetworkSession.Dispose();
+                    MyNetworkSession = null;
                     Program.MyGameState = GameState.InitializeMainMenu;
+                    return;
                 }
             }
 

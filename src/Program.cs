@@ -748,7 +748,7 @@ namespace OD_Online
                 }
             }
             /// <summary>
-            /// Adept returns 1000 while its neighbours are 80 and 100. Levels not listed get 80.
+            /// From 60 at NewRecruit up by 10 a level to 110 at Valiant. Levels not listed get 80.
             /// </summary>
             public static float ExplosionDistance
             {
@@ -768,7 +768,7 @@ namespace OD_Online
                     }
                     if (Program.MyNpcDifficultyLevel == NpcDifficultyLevel.Adept)
                     {
-                        return 1000;
+                        return 90;
                     }
                     if (Program.MyNpcDifficultyLevel == NpcDifficultyLevel.Elite)
                     {
@@ -1250,15 +1250,17 @@ namespace OD_Online
                 if (OptionStates.PlayMusic.MyState)
                 {
                     // Entry stays null until Load runs, so this check matches only when song is
-                    // null. Passing null therefore loads the song, but the local song variable is
-                    // still null and nothing plays.
+                    // null, the Entry a caller read before the load. The song just loaded is
+                    // played in its place; Quantum, loaded as the game starts, is matched first.
                     if (song == Program.Sounds.Quantum.Entry && !Program.Sounds.Quantum.Loaded)
                     {
                         Program.Sounds.Quantum.Load();
+                        song = Program.Sounds.Quantum.Entry;
                     }
                     if (song == Program.Sounds.Synthasia.Entry && !Program.Sounds.Synthasia.Loaded)
                     {
                         Program.Sounds.Synthasia.Load();
+                        song = Program.Sounds.Synthasia.Entry;
                     }
                     if (song != CurrentSong)
                     {

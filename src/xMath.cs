@@ -131,7 +131,9 @@ namespace OD_Online
             n1.Normalize();
             Vector3 n2 = v2;
             n2.Normalize();
-            float dot = Vector3.Dot(n1, n2);
+            // Rounding can take the dot of two parallel unit vectors just past 1 or -1, where acos
+            // has no value.
+            float dot = MathHelper.Clamp(Vector3.Dot(n1, n2), -1f, 1f);
             float angle = acos(dot);
             float degrees = angle * 180f / (float)Math.PI;
             return degrees;

@@ -35,7 +35,7 @@ namespace OD_Online.Tests
 
         [Theory]
         [InlineData("0 0 0", "0 0 0", "100 100 100", "120 0 0", "0 0 0", "50 50 50")]
-        [InlineData("0 0 0", "45 0 -30", "300 40 80", "-250 0 0", "0 0 -60", "100 30 10")]
+        [InlineData("0 0 0", "45 0 -30", "300 40 80", "-125 216.5 0", "0 0 -60", "100 30 10")]
         public void ACornerIsInsideTheOtherBoxExactlyWhenAllThreeFacePairsGiveOppositeSigns(string slavePosition, string slaveRotation, string slaveScale, string masterPosition, string masterRotation, string masterScale)
         {
             Cuboid_Singularity slave = Cuboid(slavePosition, slaveRotation, slaveScale);
@@ -46,7 +46,7 @@ namespace OD_Online.Tests
 
             // The slave's own frame: -1..1 on each axis of its unit cube.
             Matrix rotation = Matrix.CreateFromYawPitchRoll(slave.yRotation, slave.xRotation, slave.zRotation);
-            Matrix toLocal = Matrix.Invert(Matrix.CreateScale(slave.MyScale) * rotation * Matrix.CreateTranslation(Vector3.Transform(slave.MyPosition, rotation)));
+            Matrix toLocal = Matrix.Invert(Matrix.CreateScale(slave.MyScale) * rotation * Matrix.CreateTranslation(slave.MyPosition));
             int inside = 0;
             for (int corner = 0; corner < 8; corner++)
             {
@@ -56,6 +56,17 @@ namespace OD_Online.Tests
                 inside += expected ? 1 : 0;
             }
             Assert.True(inside > 0 && inside < 8, "corners inside: " + inside);
+        }
+
+        [Fact]
+        public void TheOffsetOfABoxTurnsWithItsOwnerNotWithTheBoxItself()
+        {
+            Cuboid_Singularity box = Cuboid("100 0 0", "0 90 0", "10 20 30");
+
+            Vector3 center = Vector3.Zero;
+            box.Locations.ForEach(corner => center += corner / 8);
+            Assert.Equal(100, center.X, 3);
+            Assert.Equal(0, center.Z, 3);
         }
     }
 }

@@ -6,11 +6,12 @@ namespace OD_Online.Tests
     public class DifficultyAndOptionsTests
     {
         [Theory]
-        [InlineData(NpcDifficultyLevel.NewRecruit, 12000, 10, 20, -5f, -15f, 10)]
-        [InlineData(NpcDifficultyLevel.Valiant, 27000, 5, 10, -45f, -52f, 20)]
-        [InlineData(NpcDifficultyLevel.None, 18000, 10, 20, -5f, -20f, 0)]
-        [InlineData((NpcDifficultyLevel)99, 18000, 10, 20, -5f, -20f, 7)]
-        public void TheDifficultyTablesGiveTheirEndsAndDefaults(NpcDifficultyLevel level, int successPoints, int missiles, int lasers, float round0Speed, float maxSpeed, int rounds)
+        [InlineData(NpcDifficultyLevel.NewRecruit, 12000, 10, 20, -5f, -15f, 10, 60f)]
+        [InlineData(NpcDifficultyLevel.Adept, 21000, 7, 14, -30f, -45f, 16, 90f)]
+        [InlineData(NpcDifficultyLevel.Valiant, 27000, 5, 10, -45f, -52f, 20, 110f)]
+        [InlineData(NpcDifficultyLevel.None, 18000, 10, 20, -5f, -20f, 0, 80f)]
+        [InlineData((NpcDifficultyLevel)99, 18000, 10, 20, -5f, -20f, 7, 80f)]
+        public void TheDifficultyTablesGiveTheirEndsAndDefaults(NpcDifficultyLevel level, int successPoints, int missiles, int lasers, float round0Speed, float maxSpeed, int rounds, float explosionDistance)
         {
             NpcDifficultyLevel saved = Program.MyNpcDifficultyLevel;
             Program.MyNpcDifficultyLevel = level;
@@ -22,6 +23,7 @@ namespace OD_Online.Tests
                 Assert.Equal(round0Speed, Program.Npc.Round0MissileSpeed);
                 Assert.Equal(maxSpeed, Program.Npc.MaxMissileSpeed);
                 Assert.Equal(rounds, Program.RoundManager.MaxRounds);
+                Assert.Equal(explosionDistance, Program.Npc.ExplosionDistance);
             }
             finally
             {

@@ -52,8 +52,15 @@ namespace OD_Online.Tests
         {
             GameDriver.ToMainMenu();
             bool[] before = { Program.OptionStates.ButtonFire.MyState, Program.OptionStates.LookInversion.MyState, Program.OptionStates.PlayMusic.MyState, Program.OptionStates.OnlineSession.MyState };
-            GameDriver.Choose("MyMainMenuSelectionManager", 2);
+            // The A that opens the menu, held a while, flips nothing.
+            GameDriver.Press(Buttons.DPadDown);
+            GameDriver.Press(Buttons.DPadDown);
+            GameDriver.Hold(Buttons.A, true);
             GameDriver.RunUntil(() => Program.MyGameState == GameState.DrawOptionsMenu, 100);
+            GameDriver.Frames(2);
+            GameDriver.Hold(Buttons.A, false);
+            GameDriver.Frames(2);
+            Assert.Equal(before[0], Program.OptionStates.ButtonFire.MyState);
 
             // Firing method, look inversion, music, online: each flips and is on file at once.
             OptionState[] options = { Program.OptionStates.ButtonFire, Program.OptionStates.LookInversion, Program.OptionStates.PlayMusic, Program.OptionStates.OnlineSession };
@@ -116,6 +123,26 @@ namespace OD_Online.Tests
 
             GameDriver.LeaveToMainMenu();
             Assert.Null(GameDriver.Game.MyNetworkSession);
+
+            // A match that cannot be created (no local gamer may take part) shows the error
+            // screen until Back.
+            Program.MaxLocalGamers = 0;
+            try
+            {
+                GameDriver.Choose("MyMainMenuSelectionManager", 1);
+                GameDriver.RunUntil(() => Program.MyGameState == GameState.DrawSelectGameType, 100);
+                GameDriver.Choose("MyGameTypeSelectionManager", 0);
+                GameDriver.RunUntil(() => Program.MyGameState == GameState.DrawSelectDifficultyLevel, 100);
+                GameDriver.Choose("MyDifficultyLevelSelectionManager", 0);
+                GameDriver.RunUntil(() => Program.MyGameState == GameState.CreateGameError, 100);
+                GameDriver.Frames(10);
+                Assert.Equal(GameState.CreateGameError, Program.MyGameState);
+                GameDriver.LeaveToMainMenu();
+            }
+            finally
+            {
+                Program.MaxLocalGamers = 1;
+            }
         }
 
         [Fact]

@@ -67,6 +67,17 @@ namespace OD_Online.Tests
         }
 
         [Fact]
+        public void ASegmentMadeFromItsStartPoseHoldsThatPose()
+        {
+            Vector3 start = new Vector3(100, 200, 300);
+            Path_Segment segment = new Path_Segment(start, Vector3.Zero, Vector3.One, "Hold");
+            segment.InitiateSegment(start);
+            segment.Update();
+
+            Assert.Equal(start, segment.ActualPosition);
+        }
+
+        [Fact]
         public void AnExplosionExpiresAfterItsSetNumberOfUpdates()
         {
             Program.Script.GamePlayerDirectives = new List<string> { "Shrapnel", "0" };

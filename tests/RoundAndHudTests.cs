@@ -182,6 +182,7 @@ namespace OD_Online.Tests
             Assert.InRange(player.MyScore - score, 500, 505);
 
             GameDriver.RunUntil(() => Program.MyGameState == GameState.DrawMainMenu, Program.GameCompleteTime + 10);
+            Assert.Null(GameDriver.Game.MyNetworkSession);
         }
 
         [Fact]

@@ -11,8 +11,24 @@ namespace OD_Online.Tests
         [Fact]
         public void TheHostedMatchLoadsTheSceneFileWithItsPiecesVolumesAndTheNpcsOfTheFirstRound()
         {
-            GameDriver.HostMatch(1, 1);
-            GameDriver.ReadyUp();
+            // The play song is loaded when it is first asked for, and plays at once.
+            bool music = Program.OptionStates.PlayMusic.MyState;
+            Program.OptionStates.PlayMusic.MyState = true;
+            Program.Sounds.Synthasia.Entry = null;
+            Program.Sounds.Synthasia.Loaded = false;
+            try
+            {
+                GameDriver.HostMatch(1, 1);
+                GameDriver.Choose("MyGameLobbySelectionManager", 0);
+                GameDriver.RunUntil(() => Program.MyGameState == GameState.CountDown, 100);
+                Assert.NotNull(Program.Sounds.CurrentSong);
+                Assert.Same(Program.Sounds.Synthasia.Entry, Program.Sounds.CurrentSong);
+            }
+            finally
+            {
+                Program.OptionStates.PlayMusic.MyState = music;
+            }
+            GameDriver.RunUntil(() => Program.MyGameState == GameState.PlayingGame, 3000);
 
             Game.Scene_V5 scene = Program.MyScene;
             Assert.Equal(Program.Scenes.ID.IslandCity, scene.MyName);

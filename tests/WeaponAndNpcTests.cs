@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
+using OD_Online.Materials;
 using OD_Online.Npcs;
 using OD_Online.User;
 using Xunit;
@@ -88,6 +89,10 @@ namespace OD_Online.Tests
                 GameDriver.Frames(1);
                 Assert.Equal(npcsLeft - 1, Program.MyScene.MyNpcManager.NpcsRemaining);
 
+                // An add that adds none leaves the empty rack as it is.
+                missiles.AddMissiles(0);
+                Assert.Equal(0, missiles.MissilesRemaining);
+
                 GameDriver.LeaveToMainMenu();
             }
             finally
@@ -102,11 +107,17 @@ namespace OD_Online.Tests
         {
             Game_Player player = Play();
             bool buttonFire = Program.OptionStates.ButtonFire.MyState;
+            // A rival player on the same line, beyond the ship's whole path.
+            Game_Player rival = new Game_Player(GameDriver.Game.MyNetworkSession, player.MyNetworkGamer) { MyNetworkGamer = player.MyNetworkGamer };
+            rival.Reset();
             try
             {
                 // Firing method "triggers": RT fires the laser.
                 Program.OptionStates.ButtonFire.MyState = false;
                 Npc_Singularity ship = FaceTheAlienShip();
+                Vector3 start = ship.MyPathPointManager.MyPathSegments[0].StartPosition;
+                rival.MyPosition = start + Vector3.Normalize(start - player.MyPosition) * 3000;
+                Program.MyGamePlayerCollection.Add(rival);
                 GameDriver.Frames(2);
                 float score = player.MyScore;
                 int lasers = player.MyLaserBeamManager.LaserBeamsRemaining;
@@ -118,11 +129,15 @@ namespace OD_Online.Tests
 
                 Assert.Equal(lasers - 1, player.MyLaserBeamManager.LaserBeamsRemaining);
                 Assert.InRange(player.MyScore - score, ship.PointsForKill, ship.PointsForKill + 10);
+                GameDriver.Frames(2);
+                Assert.False(rival.IsExploding);
+                Assert.Equal(MissionFailureType.None, rival.MyMissionFailure);
 
                 GameDriver.LeaveToMainMenu();
             }
             finally
             {
+                Program.MyGamePlayerCollection.Remove(rival);
                 GameDriver.Axis(GameDriver.RightTrigger, 0);
                 Program.OptionStates.ButtonFire.MyState = buttonFire;
             }
@@ -178,6 +193,30 @@ namespace OD_Online.Tests
             Assert.InRange(player.MyPosition.Y - spawn.Y, 0, 500);
             Assert.InRange(player.MyPosition.Z - spawn.Z, 0, 1000);
             Assert.True(player.MyScore >= 1500);
+
+            // A missile reset for another launch clears the ship's barrel again before it hunts.
+            PlaceFacing(ship.MyPathPointManager.CurrentPosition + 0.5f * aside, ship.MyPathPointManager.CurrentPosition);
+            missile.Reset();
+            missile.MyMissileState = MissileState.Targeting;
+            missile.Update(ship);
+            Assert.Equal(MissileState.ClearingBarrel, missile.MyMissileState);
+            missile.Update(ship);
+            Assert.Equal(MissileState.ClearingBarrel, missile.MyMissileState);
+
+            // A hunting missile inside the ship's box and its cuboid explodes once, for its points
+            // and the kill bonus.
+            Alien_Missile_Singularity hunter = ship.MyAlienMissileManager.MyAlienMissiles[1];
+            hunter.MyGamePlayerTarget = player;
+            hunter.MyMissileState = MissileState.Hunting;
+            hunter.InFlightPosition = ship.MyPathPointManager.CurrentPosition;
+            float score = player.MyScore;
+            hunter.Update(ship);
+            Assert.Equal(MissileState.Exploding, hunter.MyMissileState);
+            Assert.Equal(score + hunter.ExplosionPoints + 2 * ship.PointsForKill, player.MyScore);
+            // Its debris bursts where it blew up.
+            Shrapnel_Singularity debris = hunter.MyShrapnelManager.MyShrapnel[0];
+            Assert.Equal(hunter.CurrentPosition, debris.ShrapnelPosition);
+            Assert.True(debris.MyScale.X > 0);
 
             GameDriver.LeaveToMainMenu();
         }

@@ -159,10 +159,10 @@ namespace OD_Online.Collision_Detection
         public CD_Volume_Singularity(CD_Volume_Manager manager)
         {
             MyCdVolumeManager = manager;
+            MyPersistentGamePiece = manager.MyPersistentGamePiece;
 
             Locations = new List<Vector3>();
-            // MyPersistentGamePiece is never assigned before this check in this constructor, so
-            // Locations stays empty here.
+            // With no game piece on the manager, Locations stays empty here.
             if (MyPersistentGamePiece != null)
             {
                 for (int d = 0; d < Program.CuboidRawVertexData.Length; d++)

@@ -451,7 +451,7 @@ namespace OD_Online.Collision_Detection
             // including the one the constructors build.
             Locations = new List<Vector3>();
             // The owner's rotation and the cuboid's own rotation are added per axis before the
-            // matrix is built, so both turn the box together.
+            // matrix is built, so both turn the box about its centre.
             Vector3 localRotation = SelectedRotation + MyRotation;
 
             // Yaw comes from Y, pitch from X and roll from Z. Swapping the arguments would turn
@@ -460,9 +460,9 @@ namespace OD_Online.Collision_Detection
 
             for (int v = 0; v < Program.CuboidRawVertexData.Length; v++)
             {
-                // The local offset is rotated with the owner. This keeps a box placed beside the
-                // owner in the same place relative to it as the owner turns.
-                Vector3 localTranslation = SelectedPosition + Vector3.Transform(MyPosition, localRotationMatrix);
+                // The local offset is rotated with the owner alone. This keeps a box placed beside
+                // the owner in the same place relative to it as the owner turns.
+                Vector3 localTranslation = SelectedPosition + Vector3.Transform(MyPosition, Matrix.CreateFromYawPitchRoll(SelectedRotation.Y, SelectedRotation.X, SelectedRotation.Z));
                 // Scale is applied first, then rotation, then translation. Changing this order
                 // would stretch the box along world axes and move it by a scaled offset.
                 Locations.Add(

@@ -103,9 +103,8 @@ namespace OD_Online.Collision_Detection
         }
         public Matrix SpheroidRotationMatrix
         {
-            // The radius is fed in as yaw, pitch and roll, so radius 10 and radius 20 spheres
-            // start from different fixed rotations before the parent's rotation is applied.
-            get { return Matrix.CreateFromYawPitchRoll(MyRadius, MyRadius, MyRadius) * Matrix.CreateFromYawPitchRoll(SelectedRotation.Y, SelectedRotation.X, SelectedRotation.Z); }
+            // The sphere turns with its parent alone.
+            get { return Matrix.CreateFromYawPitchRoll(SelectedRotation.Y, SelectedRotation.X, SelectedRotation.Z); }
         }
     }
 }

@@ -20,6 +20,11 @@ namespace OD_Online.Game
         public Option_Menu()
         {
             MyMenuOptions = new List<Menu_Option>();
+            // A button still held from the menu that opened this one is not a new press here.
+            MyLastGamePadStates[(int)PlayerIndex.One] = GamePad.GetState(PlayerIndex.One);
+            MyLastGamePadStates[(int)PlayerIndex.Two] = GamePad.GetState(PlayerIndex.Two);
+            MyLastGamePadStates[(int)PlayerIndex.Three] = GamePad.GetState(PlayerIndex.Three);
+            MyLastGamePadStates[(int)PlayerIndex.Four] = GamePad.GetState(PlayerIndex.Four);
         }
         public List<Menu_Option> MyMenuOptions { get; set; }
 
@@ -71,9 +76,9 @@ namespace OD_Online.Game
                     {
                         menuOption.IsHighLighted = false;
                         MyMenuOptions[i + 1].IsHighLighted = true;
-                        // Leaving the loop stops the newly highlighted option, visited next, from
-                        // seeing the same press and moving again.
-                        i = MyMenuOptions.Count; // This will exit this loop.
+                        // Taking the press as seen stops the newly highlighted option, visited
+                        // next, from seeing it and moving again; the rest are still drawn.
+                        MyCurrentGamePadStates.CopyTo(MyLastGamePadStates, 0);
                     }
                 }
                 // Button DPadUp to go to the next menu option above.
@@ -83,7 +88,7 @@ namespace OD_Online.Game
                     {
                         menuOption.IsHighLighted = false;
                         MyMenuOptions[i - 1].IsHighLighted = true;
-                        i = MyMenuOptions.Count; // This will exit this loop.
+                        MyCurrentGamePadStates.CopyTo(MyLastGamePadStates, 0);
                     }
                 }
                 // Button A to change the value of the option.
@@ -94,7 +99,7 @@ namespace OD_Online.Game
                         // Each A press flips the boolean and saves at once, so options persist
                         // even if the menu is never left normally.
                         menuOption.MyOptionState.MyState = !menuOption.MyOptionState.MyState;
-                        i = MyMenuOptions.Count; // This will exit this loop.
+                        MyCurrentGamePadStates.CopyTo(MyLastGamePadStates, 0);
                         Program.IO.SaveOptions();
                     }
                 }
@@ -104,7 +109,7 @@ namespace OD_Online.Game
                     // Back and B need no highlighted option, so they act on the first iteration
                     // when the list is not empty.
                     Program.MyGameState = GameState.InitializeMainMenu;
-                    i = MyMenuOptions.Count; // This will exit this loop.
+                    MyCurrentGamePadStates.CopyTo(MyLastGamePadStates, 0);
                     Program.IO.SaveOptions();
                 }
             }

@@ -2047,10 +2047,9 @@ namespace OD_Online.Game
         /// </summary>
         public void Draw()
         {
-            RasterizerState rs = new RasterizerState();
             // With culling off, triangles are drawn whichever way they face, so geometry seen from
-            // its inside still renders.
-            rs.CullMode = CullMode.None;
+            // its inside still renders. The shared built-in state is set, not a new one each frame.
+            RasterizerState rs = RasterizerState.CullNone;
             
             Program.MyOutpostDefender.GraphicsDevice.RasterizerState = rs;
 

@@ -69,8 +69,6 @@ namespace OD_Online.Materials
                         setEffectParameterV1(effectToSet, "TextureEnabled", false);
 
                     setEffectParameterV1(effectToSet, "DiffuseColor", tag.Color);
-                    // The SpecularPower value is a float, which setEffectParameterV1 has no branch
-                    // for, so it is never actually set.
                     setEffectParameterV1(effectToSet, "SpecularPower", tag.SpecularPower);
 
                     meshPart.Effect = effectToSet;
@@ -81,9 +79,9 @@ namespace OD_Online.Materials
         private BoundingSphere boundingSphere { get; set; }
         private void BuildBoundingSphere()
         {
-            // The merge starts from a zero-radius sphere at the origin, so the result always
-            // encloses the origin.
-            BoundingSphere sphere = new BoundingSphere(Vector3.Zero, 0);
+            // The merge starts from the first mesh's sphere, so the result encloses the meshes
+            // alone.
+            BoundingSphere sphere = MyModel.Meshes[0].BoundingSphere.Transform(ModelTransforms[MyModel.Meshes[0].ParentBone.Index]);
             foreach (ModelMesh mesh in MyModel.Meshes)
             {
                 BoundingSphere transformed = mesh.BoundingSphere.Transform(ModelTransforms[mesh.ParentBone.Index]);
@@ -139,6 +137,8 @@ namespace OD_Online.Materials
                 effect.Parameters[paramName].SetValue((Vector3)val);
             else if (val is bool)
                 effect.Parameters[paramName].SetValue((bool)val);
+            else if (val is float)
+                effect.Parameters[paramName].SetValue((float)val);
             else if (val is Matrix)
                 effect.Parameters[paramName].SetValue((Matrix)val);
             else if (val is Texture2D)

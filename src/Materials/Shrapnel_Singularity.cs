@@ -153,6 +153,8 @@ namespace OD_Online.Materials {
 			MyShrapnelManager = manager;
 			MyAlienMissile = alienMissile;
 			MyEModel = new OD_Online.Materials.eModel(this, eModel.AlienMissileShrapnel);
+			MyScale = new Microsoft.Xna.Framework.Vector3(5.0f);
+			MyScalocity = new Microsoft.Xna.Framework.Vector3(20.0f);
 		}
 		/// <summary>
 		/// Sets no owner and no model, so position and rotation fall back to zero. Draw needs
@@ -178,9 +180,8 @@ namespace OD_Online.Materials {
 			}
 		}
 		/// <summary>
-		/// Owners are checked in a fixed order: player, tracking missile, laser, then NPC. The
-		/// first one that is set wins. An alien missile owner is never checked, so that debris sits
-		/// at the origin.
+		/// Owners are checked in a fixed order: player, tracking missile, laser, NPC, then alien
+		/// missile. The first one that is set wins.
 		/// </summary>
 		public Microsoft.Xna.Framework.Vector3 SelectedPosition {
 			get { if (MyGamePlayer != null) { 
@@ -191,7 +192,9 @@ namespace OD_Online.Materials {
 					return MyLaserBeam.DetonationPoint;
 				} else if (MyNpc != null) { 
 					// An NPC with no path point manager would throw here.
-					return MyNpc.MyPathPointManager.CurrentPosition; }
+					return MyNpc.MyPathPointManager.CurrentPosition;
+				} else if (MyAlienMissile != null) {
+					return MyAlienMissile.CurrentPosition; }
 				return Microsoft.Xna.Framework.Vector3.Zero;
 			}
 		}
@@ -209,6 +212,8 @@ namespace OD_Online.Materials {
 					return MyLaserBeam.InFlightRotation;
 				} else if (MyNpc != null) { 
 					return MyNpc.MyPathPointManager.CurrentRotation;
+				} else if (MyAlienMissile != null) {
+					return MyAlienMissile.CurrentRotation;
 				}
 				return Microsoft.Xna.Framework.Vector3.Zero; 
 			}

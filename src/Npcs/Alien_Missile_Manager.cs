@@ -54,7 +54,7 @@ namespace OD_Online.Npcs
             roundNumber++;
             // Round speed example: initial -6, increment -0.2, round 3 gives -6 - (-0.2*3) = -5.4.
             forwardSpeed = InitialForwardSpeed - speedIncrement * roundNumber;
-            if (forwardSpeed > Program.Npc.MaxMissileSpeed)
+            if (forwardSpeed < Program.Npc.MaxMissileSpeed)
             {
                 forwardSpeed = Program.Npc.MaxMissileSpeed;
             }

@@ -22,9 +22,8 @@ namespace OD_Online.Npcs
         #region Private members
 
         /// <summary>
-        /// Counts down once per ClearingBarrel update and is never reset, so only the first launch
-        /// of this instance gets the full clearance; later launches switch to Hunting on their
-        /// first ClearingBarrel update.
+        /// Counts down once per ClearingBarrel update and is set back by Reset, so every launch
+        /// gets the full clearance.
         /// </summary>
         private int BarrelClearanceTime = 60;
         private bool fired;
@@ -183,6 +182,7 @@ namespace OD_Online.Npcs
         {
             MyGamePlayerTarget = null;
             MyMissileState = MissileState.Dormant;
+            BarrelClearanceTime = 60;
             justFired = false;
             fired = false;
             MyShrapnelManager.Reset();
@@ -258,12 +258,13 @@ namespace OD_Online.Npcs
         }
 
         /// <summary>
-        /// Can run several times in one update, for example once per overlapping volume. Every call
-        /// adds explosionPoints to the target's score again and plays the sound again. It
-        /// dereferences MyGamePlayerTarget without a null check.
+        /// Runs once per flight: a missile already exploding, for example after an earlier
+        /// overlapping volume in the same update, is left as it is. It dereferences
+        /// MyGamePlayerTarget without a null check.
         /// </summary>
         public void StartExplosion()
         {
+            if (MyMissileState == MissileState.Exploding) { return; }
             MyMissileState = MissileState.Exploding;
             MyShrapnelManager.IsExploding = true;
             MyShrapnelManager.IsExpired = false;
@@ -333,9 +334,7 @@ namespace OD_Online.Npcs
                     if (MyGamePlayerTarget == null)
                     {
                         // Locks onto the first living player within FiringDistance, in collection
-                        // order. After the lock the state leaves Targeting, but the loop keeps
-                        // running, so a later player in range can take over the target in the same
-                        // pass.
+                        // order, and stops looking.
                         for (Int32 i = 0; i < Program.MyGamePlayerCollection.Count; i++)
                         {
                             Game_Player player = Program.MyGamePlayerCollection[i];
@@ -362,6 +361,7 @@ namespace OD_Online.Npcs
                                     JustFired = true;
                                     MyGamePlayerTarget = player;
                                     if (Program.Sounds.PlaySoundEffects) { Program.Sounds.AlienMissileLaunch.Play(amlCharacteristics.X, amlCharacteristics.Y, amlCharacteristics.Z); }
+                                    break;
                                 }
                             }
                         }
@@ -389,8 +389,9 @@ namespace OD_Online.Npcs
 
                 PointAndMove();
 
-                // DistanceToTarget is only refreshed at launch time, so this compares the launch
-                // distance, not the current one.
+                // The distance is taken again after each step, so the target is hit only while the
+                // missile is really that close.
+                DistanceToTarget = xMath.abs(Vector3.Distance(CurrentPosition, MyGamePlayerTarget.MyPosition));
                 if (DistanceToTarget < detonationRadius)
                 {
                     MyGamePlayerTarget.IsExploding = true;
@@ -474,11 +475,9 @@ namespace OD_Online.Npcs
                         {
                             CD_Volume_Singularity cd = gamePiece.MyCdVolumeManager.MyCdVolumes[j];
 
-                            // Only tests whether the cube's min corner or its max corner lies
-                            // strictly inside the volume. Edge or face overlaps where neither
-                            // corner is inside are missed.
-                            if ((xMinSelf > cd.xMin && xMinSelf < cd.xMax && yMinSelf > cd.yMin && yMinSelf < cd.yMax && zMinSelf > cd.zMin && zMinSelf < cd.zMax) ||
-                                (xMaxSelf > cd.xMin && xMaxSelf < cd.xMax && yMaxSelf > cd.yMin && yMaxSelf < cd.yMax && zMaxSelf > cd.zMin && zMaxSelf < cd.zMax))
+                            // The cube and the volume overlap on all three axes, including a
+                            // volume lying wholly inside the cube.
+                            if (xMinSelf < cd.xMax && xMaxSelf > cd.xMin && yMinSelf < cd.yMax && yMaxSelf > cd.yMin && zMinSelf < cd.zMax && zMaxSelf > cd.zMin)
                             { StartExplosion(); }
                         }
                     }
@@ -511,7 +510,7 @@ namespace OD_Online.Npcs
                         {
 
                             // Cube around the ship's centre with half-width MyRadius, tested with
-                            // the same two-corner rule.
+                            // the same overlap rule.
                             Vector3 area = npc.MyPathPointManager.CurrentPosition;
 
                             xMinNpc = area.X - npcOtherRadius;
@@ -521,8 +520,7 @@ namespace OD_Online.Npcs
                             zMinNpc = area.Z - npcOtherRadius;
                             zMaxNpc = area.Z + npcOtherRadius;
 
-                            if ((xMinSelf > xMinNpc && xMinSelf < xMaxNpc && yMinSelf > yMinNpc && yMinSelf < yMaxNpc && zMinSelf > zMinNpc && zMinSelf < zMaxNpc) ||
-                                (xMaxSelf > xMinNpc && xMaxSelf < xMaxNpc && yMaxSelf > yMinNpc && yMaxSelf < yMaxNpc && zMaxSelf > zMinNpc && zMaxSelf < zMaxNpc))
+                            if (xMinSelf < xMaxNpc && xMaxSelf > xMinNpc && yMinSelf < yMaxNpc && yMaxSelf > yMinNpc && zMinSelf < zMaxNpc && zMaxSelf > zMinNpc)
                             {
                                 npc.StartExplosion(true);
                                 StartExplosion();
@@ -537,17 +535,18 @@ namespace OD_Online.Npcs
                             #region Npc cuboids
 
                             Int32 count = npc.MyCuboidManager.MyCuboids.Count;
-                            // Starts from the infinities so that the first vertex sets the bounds.
-                            // Without RefreshFaces, Locations could hold stale corners.
-                            xMinNpc = float.PositiveInfinity;
-                            xMaxNpc = float.NegativeInfinity;
-                            yMinNpc = float.PositiveInfinity;
-                            yMaxNpc = float.NegativeInfinity;
-                            zMinNpc = float.PositiveInfinity;
-                            zMaxNpc = float.NegativeInfinity;
 
                             for (Int32 j = 0; j < count; j++)
                             {
+                                // Starts each cuboid from the infinities so that its first vertex
+                                // sets its own bounds. Without RefreshFaces, Locations could hold
+                                // stale corners.
+                                xMinNpc = float.PositiveInfinity;
+                                xMaxNpc = float.NegativeInfinity;
+                                yMinNpc = float.PositiveInfinity;
+                                yMaxNpc = float.NegativeInfinity;
+                                zMinNpc = float.PositiveInfinity;
+                                zMaxNpc = float.NegativeInfinity;
                                 Cuboid_Singularity cuboid = npc.MyCuboidManager.MyCuboids[j];
                                 cuboid.RefreshFaces();
 
@@ -562,8 +561,7 @@ namespace OD_Online.Npcs
                                     if (zMaxNpc < cuboid.Locations[e].Z) { zMaxNpc = cuboid.Locations[e].Z; }
                                 }
 
-                                if ((xMinSelf > xMinNpc && xMinSelf < xMaxNpc && yMinSelf > yMinNpc && yMinSelf < yMaxNpc && zMinSelf > zMinNpc && zMinSelf < zMaxNpc) ||
-                                (xMaxSelf > xMinNpc && xMaxSelf < xMaxNpc && yMaxSelf > yMinNpc && yMaxSelf < yMaxNpc && zMaxSelf > zMinNpc && zMaxSelf < zMaxNpc))
+                                if (xMinSelf < xMaxNpc && xMaxSelf > xMinNpc && yMinSelf < yMaxNpc && yMaxSelf > yMinNpc && zMinSelf < zMaxNpc && zMaxSelf > zMinNpc)
                                 {
                                     npc.StartExplosion(true);
                                     StartExplosion();

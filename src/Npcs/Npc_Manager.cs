@@ -362,7 +362,7 @@ namespace OD_Online.Npcs
                                 dz = (int)alienMissile.zCurrentPosition - (int)gamePlayer.zPosition;
                                 // Squared distance on truncated integer positions, so no square
                                 // root is needed to compare distances.
-                                d2 = dx * dx + dy * dy + dz * dz;
+                                d2 = (long)dx * dx + (long)dy * dy + (long)dz * dz;
 
                                 if (d2 < minDistance)
                                     minDistance = d2;

@@ -106,8 +106,8 @@ namespace OD_Online.Npcs
                 var PS = MyPathSegments[i];
                 var PSN = MyPathSegments[NextSegment(i)];
 
-                // Only the active segment is advanced. The loop visits every index just to find
-                // it.
+                // Only the active segment is advanced, once per update. The loop visits every
+                // index just to find it, and stops there.
                 if (i == CurrentActiveIndex)
                 {
                     if(!Initiated)
@@ -134,6 +134,7 @@ namespace OD_Online.Npcs
                             }
                         }
                     }
+                    break;
                 }
             }
         }

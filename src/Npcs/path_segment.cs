@@ -280,10 +280,11 @@ namespace OD_Online.Npcs
 
 
         /// <summary>
-        /// Milliseconds since system start, so segment times are in milliseconds. TickCount wraps
-        /// after about 24.9 days of uptime.
+        /// Milliseconds since system start, so segment times are in milliseconds. A double keeps
+        /// every millisecond however long the system has run; TickCount wraps after about 24.9
+        /// days of uptime.
         /// </summary>
-        public float SystemTime
+        public double SystemTime
         {
             get
             {
@@ -436,11 +437,14 @@ namespace OD_Online.Npcs
         }
 
         /// <summary>
-        /// The start properties are left at zero, so ranges are measured from the origin. Defaults
+        /// Starts and ends at the given pose until SetEndpoints supplies real end values. Defaults
         /// to a 1000 ms duration and a spring weight of 0.9.
         /// </summary>
         public Path_Segment(Vector3 startPosition, Vector3 startRotation, Vector3 startScale, string myName)
         {
+            StartPosition = startPosition;
+            StartRotation = startRotation;
+            StartScale = startScale;
             EndPosition = startPosition;
             EndRotation = startRotation;
             EndScale = startScale;
@@ -454,7 +458,7 @@ namespace OD_Online.Npcs
 
         public int LoopCount { get; set; }
 
-        public float InitialTime { get; set; }
+        public double InitialTime { get; set; }
 
         /// <summary>
         /// Restarts timing from now and clears completion. The spring begins at the supplied
@@ -491,7 +495,7 @@ namespace OD_Online.Npcs
             {
                 // Elapsed time is measured in TickCount milliseconds. With TotalSegmentTime 1000,
                 // 500 ms elapsed gives SegmentTraversed 0.5.
-                SegmentTimeElapsed = SystemTime - InitialTime;
+                SegmentTimeElapsed = (float)(SystemTime - InitialTime);
 
                 SegmentTraversed = SegmentTimeElapsed / TotalSegmentTime;
                 

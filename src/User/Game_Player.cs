@@ -119,14 +119,14 @@ namespace OD_Online.User
 		#region Constructors
 
         /// <summary>Initializes a new instance of the <see cref= "Game_Player"/> class.</summary>
-        public Game_Player(NetworkSession session)
+        public Game_Player(NetworkSession session, NetworkGamer gamer)
         {
-            // The player's index is taken from the session's gamer count, so each instance must be
-            // built right after its gamer joins. The newest gamer then gets the highest index.
+            // The player's index is its gamer's place in the session, so each gamer keeps a slot
+            // of its own whenever its player is built.
             MyNetworkSession = session;
             // Only indexes 0 to 3 are covered here and in SetModel. The model, colour and team
             // tables each hold four entries.
-            MyIndex = (short)(MyNetworkSession.AllGamers.Count - 1);
+            MyIndex = (short)MyNetworkSession.AllGamers.IndexOf(gamer);
 
             // Indexes 0 and 1 form team A and indexes 2 and 3 form team B. Any other index leaves
             // MyTeam at its default.
@@ -141,7 +141,7 @@ namespace OD_Online.User
             // SetModel must run before anything reads IsExpired or IsExploding, because both
             // delegate to MyShrapnelManager, which SetModel creates.
             SetModel(MyIndex);
-            PositionV2 = new Vector2(random.Next(100, 100), random.Next(100, 600));
+            PositionV2 = new Vector2(random.Next(100, 600), random.Next(100, 600));
             MyTrackingMissileManager = new Tracking_Missile_Manager(this);
             MyLaserBeamManager = new Laser_Beam_Manager(this);
             MyCrossHair = new Cross_Hair(this);
@@ -786,9 +786,8 @@ namespace OD_Online.User
                     zMin = (Int32)(MyPosition.Z - radius);
                     zMax = (Int32)(MyPosition.Z + radius);
 
-                    // Unlike the cuboid test above, this reads the game piece manager with no null
-                    // check.
-                    Int32 gamePieceCount = Program.MyScene.MyGamePieceManager.MyGamePieces.Count;
+                    // As in the cuboid test above, a scene without a game piece manager has no pieces.
+                    Int32 gamePieceCount = Program.MyScene.MyGamePieceManager != null ? Program.MyScene.MyGamePieceManager.MyGamePieces.Count : 0;
                     for (Int32 gp = 0; gp < gamePieceCount; gp++)
                     {
 
@@ -1444,6 +1443,9 @@ namespace OD_Online.User
             get { return MyShrapnelManager.IsExpired; }
             set { MyShrapnelManager.IsExpired = value; }
         }
+
+        /// <summary>Holds whether this remote game player was expired in its last packet, so its respawn is seen.</summary>
+        public Boolean LastExpired { get; set; }
 
         /// <summary>Holds a value indicating whether this game player is exploding.</summary>
         public Boolean IsExploding

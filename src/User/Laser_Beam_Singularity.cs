@@ -209,9 +209,9 @@ namespace OD_Online.User
                 }
             }
 
-            // NPCs take part in the same nearest-hit test, so a closer NPC replaces a player
-            // target chosen above. The reverse does not happen, because the player scan runs
-            // first.
+            // NPCs take part in the same nearest-hit test, so a closer NPC replaces, and clears, a
+            // player target chosen above. The reverse does not happen, because the player scan
+            // runs first.
             for (int i = 0; i < Program.MyScene.MyNpcManager.MyNpcs.Count; i++)
             {
                 OD_Online.Npcs.Npc_Singularity npc = Program.MyScene.MyNpcManager.MyNpcs[i];
@@ -222,6 +222,7 @@ namespace OD_Online.User
                     if (rayIntersectDistance > Program.GamePlayer.LaserBeamDetonationRadius)
                     {
                         MyNpcTarget = npc;
+                        MyGamePlayerTarget = null;
                         MyDetonationDistance = rayIntersectDistance.Value;
                     }
                 }
@@ -312,7 +313,7 @@ namespace OD_Online.User
                             DetonationPoint = FinalPosition - (FinalPosition - LastPosition) / 2f;
                         }
 
-                        int gamePieceCount = Program.MyScene.MyGamePieceManager.MyGamePieces.Count;
+                        int gamePieceCount = Program.MyScene.MyGamePieceManager != null ? Program.MyScene.MyGamePieceManager.MyGamePieces.Count : 0;
                         for (int i = 0; i < gamePieceCount; i++)
                         {
                             OD_Online.Game_Pieces.Game_Piece_Singularity gamePiece = Program.MyScene.MyGamePieceManager.MyGamePieces[i];
@@ -449,21 +450,19 @@ namespace OD_Online.User
 
                                     cdVolumeCount = npc.MyCuboidManager.MyCuboids.Count;
 
-                                    // Reset to infinities so the first cuboid corner sets the
-                                    // bounds. Because the reset runs before the cuboid loop, the
-                                    // bounds grow across all of this NPC's cuboids instead of
-                                    // being kept per cuboid.
-                                    xMinNpc = float.PositiveInfinity;
-                                    xMaxNpc = float.NegativeInfinity;
-
-                                    yMinNpc = float.PositiveInfinity;
-                                    yMaxNpc = float.NegativeInfinity;
-
-                                    zMinNpc = float.PositiveInfinity;
-                                    zMaxNpc = float.NegativeInfinity;
-
                                     for (int j = 0; j < cdVolumeCount; j++)
                                     {
+                                        // Reset to infinities so the first corner of each cuboid
+                                        // sets that cuboid's own bounds.
+                                        xMinNpc = float.PositiveInfinity;
+                                        xMaxNpc = float.NegativeInfinity;
+
+                                        yMinNpc = float.PositiveInfinity;
+                                        yMaxNpc = float.NegativeInfinity;
+
+                                        zMinNpc = float.PositiveInfinity;
+                                        zMaxNpc = float.NegativeInfinity;
+
                                         OD_Online.Collision_Detection.Cuboid_Singularity cuboid = npc.MyCuboidManager.MyCuboids[j];
                                         cuboid.RefreshFaces();
                                         // The loop reads the 8 corners of a cuboid from Locations,

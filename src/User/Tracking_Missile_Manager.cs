@@ -58,9 +58,12 @@ namespace OD_Online.User
                 Tracking_Missile_Singularity tms = new Tracking_Missile_Singularity(this, i);
                 MyTrackingMissiles.Add(tms);
             }
-            // Arms the next unfired missile so it can fire at once without waiting out
-            // fireWaitTime.
-            MyTrackingMissiles[idxTrackingMissile].CanFire = true;
+            // Arms the next unfired missile, if there is one, so it can fire at once without
+            // waiting out fireWaitTime.
+            if (idxTrackingMissile < MyTrackingMissiles.Count)
+            {
+                MyTrackingMissiles[idxTrackingMissile].CanFire = true;
+            }
         }
 
         public void ResetMissiles()

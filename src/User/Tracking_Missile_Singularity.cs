@@ -695,21 +695,19 @@ namespace OD_Online.User
                                     Cuboid_Singularity csm;
                                     int csmTotal = npcSingularity.MyCuboidManager.MyCuboids.Count;
 
-                                    // The bounds are reset only once per NPC, before the cuboid
-                                    // loop. Each cuboid's box therefore merges with those before
-                                    // it, and each test uses the growing union of cuboids seen so
-                                    // far.
-                                    xMinNpc = float.PositiveInfinity;
-                                    xMaxNpc = float.NegativeInfinity;
-
-                                    yMinNpc = float.PositiveInfinity;
-                                    yMaxNpc = float.NegativeInfinity;
-
-                                    zMinNpc = float.PositiveInfinity;
-                                    zMaxNpc = float.NegativeInfinity;
-
                                     for (int csmI = 0; csmI < csmTotal; csmI++)
                                     {
+                                        // The bounds are reset for each cuboid, so each test uses
+                                        // that cuboid's own box.
+                                        xMinNpc = float.PositiveInfinity;
+                                        xMaxNpc = float.NegativeInfinity;
+
+                                        yMinNpc = float.PositiveInfinity;
+                                        yMaxNpc = float.NegativeInfinity;
+
+                                        zMinNpc = float.PositiveInfinity;
+                                        zMaxNpc = float.NegativeInfinity;
+
                                         csm = npcSingularity.MyCuboidManager.MyCuboids[csmI];
 
                                         // Check the faces of the cuboid
