@@ -1,3 +1,0 @@
-namespace OD_Online.Collision_Detection
-{
-}
