@@ -233,19 +233,19 @@ namespace OD_Online.Materials {
 		/// <summary>
 		/// Time comes from the manager, so all pieces of one burst grow in step.
 		/// </summary>
-		public int TimeElapased { 
+		public int TimeElapsed { 
 			get { return MyShrapnelManager.TimeElapsed; } 
 		}
 		public float xScalarChange { 
 			// Growth is linear in elapsed time, and ScalocityCalibration scales it. Negative
 			// scalocity shrinks the piece, and it flips once the scale passes zero.
-			get { return xScalocity * TimeElapased * ScalocityCalibration; }
+			get { return xScalocity * TimeElapsed * ScalocityCalibration; }
 		}
 		public float yScalarChange { 
-			get { return yScalocity * TimeElapased * ScalocityCalibration; }
+			get { return yScalocity * TimeElapsed * ScalocityCalibration; }
 		}
 		public float zScalarChange { 
-			get { return zScalocity * TimeElapased * ScalocityCalibration; }
+			get { return zScalocity * TimeElapsed * ScalocityCalibration; }
 		}
 		public Microsoft.Xna.Framework.Vector3 ScalarChange { 
 			get { return new Microsoft.Xna.Framework.Vector3(xScalarChange, yScalarChange, zScalarChange); }
