@@ -95,7 +95,7 @@ namespace OD_Online
 
         public static float abs(float value)
         {
-            return (float)Math.Abs(value);
+            return Math.Abs(value);
         }
 
         /// <summary>
@@ -146,12 +146,12 @@ namespace OD_Online
 
         public static float Max(float value1, float value2)
         {
-            return (float)Math.Max(value1, value2);
+            return Math.Max(value1, value2);
         }
 
         public static float Min(float value1, float value2)
         {
-            return (float)Math.Min(value1, value2);
+            return Math.Min(value1, value2);
         }
 
         /// <summary>

@@ -60,7 +60,7 @@ namespace OD_Online.Refilling_Zones
             // Distances come from the scale: at 700 the refill is allowed again beyond 1400 units
             // and taken inside 630.
             refillEnableDistance = (int)MyScale.X * 2;
-            refillActivationDistance = (int)((float)MyScale.X * 0.9f);
+            refillActivationDistance = (int)(MyScale.X * 0.9f);
         }
 
         private float alpha = 0.1f;
