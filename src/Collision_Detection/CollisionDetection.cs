@@ -99,8 +99,8 @@ namespace OD_Online.Collision_Detection
         /// </summary>
         public static void UpdateDistancesToSlave(Cuboid_Singularity master, Cuboid_Singularity slave)
         {
-            for (int j = 0; j < 8; j++)
-                for (int k = 0; k < 6; k++)
+            for (int j = 0; j < Cuboid_Singularity.NumberCorners; j++)
+                for (int k = 0; k < Cuboid_Singularity.NumberSides; k++)
                     master.Distances[j, k] = slave.Faces[k].PointPlaneSignedDistance(master.Locations[j]);
         }
 

@@ -476,12 +476,12 @@ namespace OD_Online.Collision_Detection
             // Face slots follow the side constants: 0 Top, 1 Right, 2 Back, 3 Left, 4 Front, 5
             // Bottom. Each face takes three corners from that side, so the corner indices must
             // match the raw vertex order.
-            Faces[0] = new CoPlane(Locations[0], Locations[3], Locations[4]);
-            Faces[1] = new CoPlane(Locations[0], Locations[1], Locations[4]);
-            Faces[2] = new CoPlane(Locations[2], Locations[1], Locations[0]);
-            Faces[3] = new CoPlane(Locations[3], Locations[2], Locations[7]);
-            Faces[4] = new CoPlane(Locations[6], Locations[5], Locations[4]);
-            Faces[5] = new CoPlane(Locations[1], Locations[2], Locations[5]);
+            Faces[TopSide] = new CoPlane(Locations[rightUpBack], Locations[leftUpBack], Locations[rightUpFront]);
+            Faces[RightSide] = new CoPlane(Locations[rightUpBack], Locations[rightDownBack], Locations[rightUpFront]);
+            Faces[BackSide] = new CoPlane(Locations[leftDownBack], Locations[rightDownBack], Locations[rightUpBack]);
+            Faces[LeftSide] = new CoPlane(Locations[leftUpBack], Locations[leftDownBack], Locations[leftUpFront]);
+            Faces[FrontSide] = new CoPlane(Locations[leftDownFront], Locations[rightDownFront], Locations[rightUpFront]);
+            Faces[BottomSide] = new CoPlane(Locations[rightDownBack], Locations[leftDownBack], Locations[rightDownFront]);
 
             // One length for each comparison axis: TopBottom, LeftRight, FrontBack. With no
             // rotation, each one equals the raw corner spacing on that axis times the matching
@@ -489,11 +489,11 @@ namespace OD_Online.Collision_Detection
             ReferenceDistances = new float[NumberSideComparisons];
             
             //rightUpBack => rightDownBack
-            ReferenceDistances[0] = Vector3.Distance(Locations[rightUpBack], Locations[rightDownBack]);
+            ReferenceDistances[TopBottomIndex] = Vector3.Distance(Locations[rightUpBack], Locations[rightDownBack]);
             //rightUpBack => leftUpBack
-            ReferenceDistances[1] = Vector3.Distance(Locations[rightUpBack], Locations[leftUpBack]);
+            ReferenceDistances[LeftRightIndex] = Vector3.Distance(Locations[rightUpBack], Locations[leftUpBack]);
             //rightUpBack => rightUpFront
-            ReferenceDistances[2] = Vector3.Distance(Locations[rightUpBack], Locations[rightUpFront]);
+            ReferenceDistances[FrontBackIndex] = Vector3.Distance(Locations[rightUpBack], Locations[rightUpFront]);
 
         }
         /// <summary>
@@ -544,7 +544,7 @@ namespace OD_Online.Collision_Detection
             }
             // The array must exist before RefreshFaces, because RefreshFaces writes into it by
             // index.
-            Faces = new CoPlane[6];
+            Faces = new CoPlane[NumberSides];
             // After this call, Locations holds the corners RefreshFaces builds. All the lengths
             // and edges below are taken from these.
             RefreshFaces();
@@ -636,7 +636,7 @@ namespace OD_Online.Collision_Detection
                 }
             }
             // Must be allocated before RefreshFaces writes to it.
-            Faces = new CoPlane[6];
+            Faces = new CoPlane[NumberSides];
             RefreshFaces();
             
             //All Corners
@@ -723,7 +723,7 @@ namespace OD_Online.Collision_Detection
                 }
             }
             // Must be allocated before RefreshFaces writes to it.
-            Faces = new CoPlane[6];
+            Faces = new CoPlane[NumberSides];
             RefreshFaces();
 
             //All Corners
