@@ -101,7 +101,6 @@ namespace OD_Online.Game_Pieces
             MySpheroidManager = new Spheroid_Manager(this);
             MyShrapnelManager = new Shrapnel_Manager(this);
             MyCdVolumeManager = new CD_Volume_Manager(this); 
-            MyIndex = MyIndex;
         }
 
 

@@ -224,10 +224,8 @@ namespace OD_Online.Materials {
 		/// </summary>
 		public Microsoft.Xna.Framework.Vector3 ShrapnelPosition {
 			get {
-				Microsoft.Xna.Framework.Vector3 rotation = SelectedRotation;
-				Microsoft.Xna.Framework.Vector3 shrapnelPosition = SelectedPosition + 
+				return SelectedPosition + 
 					Microsoft.Xna.Framework.Vector3.Transform(MyPositionOffset, shrapnelRotationMatrix);
-				return shrapnelPosition;
 			}
 		}
 		/// <summary>
