@@ -34,7 +34,7 @@ namespace OD_Online.Materials
             TextureCube textureCube = Program.MyOutpostDefender.Content.Load<TextureCube>(ddsFileName);
             effect = Program.MyOutpostDefender.Content.Load<Effect>(SkySphereEffect);
             effect.Parameters[Program.EffectParameters.CubeMap].SetValue(textureCube);
-            MycModel.SetModelEffectV1(effect, false);
+            MycModel.SetModelEffect(effect, false);
         }
 
         public void Draw(Matrix View, Matrix Projection, Vector3 CameraPosition)

@@ -5,10 +5,10 @@ using Microsoft.Xna.Framework.Graphics;
 
 namespace OD_Online.Materials
 {
-    public class MaterialV1
+    public class Material
     {
-        public virtual void SetEffectParametersV1(Effect effect) { }
-        public virtual float LightColorV1(int lightIndex, int colorIndex) { return 0.0f; }
+        public virtual void SetEffectParameters(Effect effect) { }
+        public virtual float LightColor(int lightIndex, int colorIndex) { return 0.0f; }
     }
     /// <summary>
     /// A MeshTag records a part's original BasicEffect material so it can be reapplied after the
@@ -39,13 +39,13 @@ namespace OD_Online.Materials
         public Model MyModel { get; set; }
         private Matrix[] ModelTransforms { get; set; }
 
-        public MaterialV1 MyMaterialV1 { get; set; }
+        public Material MyMaterial { get; set; }
 
         /// <summary>
         /// Parts without a MeshTag cause a null reference here. Only parts that had a BasicEffect
         /// when the model was built have one.
         /// </summary>
-        public void SetModelEffectV1(Effect effect, bool CopyEffect)
+        public void SetModelEffect(Effect effect, bool CopyEffect)
         {
             foreach (ModelMesh mesh in MyModel.Meshes)
             {
@@ -62,14 +62,14 @@ namespace OD_Online.Materials
 
                     if (tag.Texture != null)
                     {
-                        setEffectParameterV1(effectToSet, "BasicTexture", tag.Texture);
-                        setEffectParameterV1(effectToSet, "TextureEnabled", true);
+                        setEffectParameter(effectToSet, "BasicTexture", tag.Texture);
+                        setEffectParameter(effectToSet, "TextureEnabled", true);
                     }
                     else
-                        setEffectParameterV1(effectToSet, "TextureEnabled", false);
+                        setEffectParameter(effectToSet, "TextureEnabled", false);
 
-                    setEffectParameterV1(effectToSet, "DiffuseColor", tag.Color);
-                    setEffectParameterV1(effectToSet, "SpecularPower", tag.SpecularPower);
+                    setEffectParameter(effectToSet, "DiffuseColor", tag.Color);
+                    setEffectParameter(effectToSet, "SpecularPower", tag.SpecularPower);
 
                     meshPart.Effect = effectToSet;
                 }
@@ -121,14 +121,14 @@ namespace OD_Online.Materials
             BuildBoundingSphere();
             generateTags();
 
-            MyMaterialV1 = new MaterialV1();
+            MyMaterial = new Material();
         }
 
         /// <summary>
         /// This does nothing if the effect lacks the parameter. Values of a type not listed below
         /// are silently ignored.
         /// </summary>
-        private void setEffectParameterV1(Effect effect, string paramName, object val)
+        private void setEffectParameter(Effect effect, string paramName, object val)
         {
             if (effect.Parameters[paramName] == null)
                 return;
@@ -166,12 +166,12 @@ namespace OD_Online.Materials
                     }
                     else
                     {
-                        setEffectParameterV1(effect, "World", localWorld);
-                        setEffectParameterV1(effect, "View", View);
-                        setEffectParameterV1(effect, "Projection", Projection);
-                        setEffectParameterV1(effect, "CameraPosition", CameraPosition);
+                        setEffectParameter(effect, "World", localWorld);
+                        setEffectParameter(effect, "View", View);
+                        setEffectParameter(effect, "Projection", Projection);
+                        setEffectParameter(effect, "CameraPosition", CameraPosition);
 
-                        MyMaterialV1.SetEffectParametersV1(effect);
+                        MyMaterial.SetEffectParameters(effect);
 
                     }
                 }
