@@ -202,14 +202,14 @@ namespace OD_Online.Materials
 		}
 
 		/// <summary>
-		/// x chooses the gel type from the public static codes; any other value, including
+		/// shrapnelType chooses the gel type from the public static codes; any other value, including
 		/// AlienMissileShrapnel, leaves BaseModel and ModelTransforms null and MyMeshes empty.
 		/// </summary>
-		public eModel (Shrapnel_Singularity shrapnel, int x)
+		public eModel (Shrapnel_Singularity shrapnel, int shrapnelType)
 		{
 			MyShrapnel = shrapnel;
 			MyMeshes = new List<eMesh> ();
-			if (x == TrackingMissileShrapnel) {
+			if (shrapnelType == TrackingMissileShrapnel) {
 				BaseModel = Program.MyOutpostDefender.Content.Load<Model> (trackingMissileGel);
 				ModelTransforms = new Matrix[BaseModel.Bones.Count];
 				BaseModel.CopyAbsoluteBoneTransformsTo (ModelTransforms);
@@ -217,7 +217,7 @@ namespace OD_Online.Materials
 					MyMeshes.Add (new eMesh (this, BaseModel.Meshes [i], "Effects/Tracking Missile Explosion", "Reflection Sources/Fractal Terrain"));
 				}
 			}
-			if (x == LaserMissileShrapnel) {
+			if (shrapnelType == LaserMissileShrapnel) {
 				BaseModel = Program.MyOutpostDefender.Content.Load<Model> (laserMissileGel);
 				ModelTransforms = new Matrix[BaseModel.Bones.Count];
 				BaseModel.CopyAbsoluteBoneTransformsTo (ModelTransforms);
@@ -225,7 +225,7 @@ namespace OD_Online.Materials
 					MyMeshes.Add (new eMesh (this, BaseModel.Meshes [i], "Effects/Laser Missile Explosion", "Reflection Sources/Fractal Terrain"));
 				}
 			}
-			if (x == NpcShrapnelGel) {
+			if (shrapnelType == NpcShrapnelGel) {
 				BaseModel = Program.MyOutpostDefender.Content.Load<Model> (npcShrapnelGel);
 				ModelTransforms = new Matrix[BaseModel.Bones.Count];
 				BaseModel.CopyAbsoluteBoneTransformsTo (ModelTransforms);
