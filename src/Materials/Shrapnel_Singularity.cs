@@ -1,13 +1,18 @@
+using Microsoft.Xna.Framework;
+using OD_Online.Game;
+using OD_Online.Npcs;
+using OD_Online.User;
+
 namespace OD_Online.Materials {
 	public class Shrapnel_Singularity {
 		float yRotation;
 		float xRotation;
 		float zRotation;
-		public OD_Online.User.Game_Player MyGamePlayer { get; set; }
-		public OD_Online.User.Tracking_Missile_Singularity MyTrackingMissile { get; set; }
-		public OD_Online.User.Laser_Beam_Singularity MyLaserBeam { get; set; }
-		public OD_Online.Npcs.Npc_Singularity MyNpc { get; set; }
-		public OD_Online.Npcs.Alien_Missile_Singularity MyAlienMissile { get; set; }
+		public Game_Player MyGamePlayer { get; set; }
+		public Tracking_Missile_Singularity MyTrackingMissile { get; set; }
+		public Laser_Beam_Singularity MyLaserBeam { get; set; }
+		public Npc_Singularity MyNpc { get; set; }
+		public Alien_Missile_Singularity MyAlienMissile { get; set; }
 		public eModel MyEModel { get; set; }
 		public Shrapnel_Manager MyShrapnelManager { get; set; }
 		public string MyName { get; set; }
@@ -15,50 +20,50 @@ namespace OD_Online.Materials {
 		public float xPositionOffset { get; set; }
 		public float yPositionOffset { get; set; }
 		public float zPositionOffset { get; set; }
-		public Microsoft.Xna.Framework.Vector3 MyPositionOffset {
-			get { return new Microsoft.Xna.Framework.Vector3(xPositionOffset, yPositionOffset, zPositionOffset); }
+		public Vector3 MyPositionOffset {
+			get { return new Vector3(xPositionOffset, yPositionOffset, zPositionOffset); }
 			set { xPositionOffset = value.X; yPositionOffset = value.Y; zPositionOffset = value.Z; }
 		}
-		public Microsoft.Xna.Framework.Vector3 MyPositionChange {
-			get { return Microsoft.Xna.Framework.Vector3.Zero; }
+		public Vector3 MyPositionChange {
+			get { return Vector3.Zero; }
 		}
 		public float xRotationOffset { get; set; }
 		public float yRotationOffset { get; set; }
 		public float zRotationOffset { get; set; }
-		public Microsoft.Xna.Framework.Vector3 MyRotationOffset {
-			get { return new Microsoft.Xna.Framework.Vector3(xRotationOffset, yRotationOffset, zRotationOffset); }
+		public Vector3 MyRotationOffset {
+			get { return new Vector3(xRotationOffset, yRotationOffset, zRotationOffset); }
 			set { xRotationOffset = value.X; yRotationOffset = value.Y; zRotationOffset = value.Z; }
 		}
 		public float xScale { get; set; }
 		public float yScale { get; set; }
 		public float zScale { get; set; }
-		public Microsoft.Xna.Framework.Vector3 MyScale {
-			get { return new Microsoft.Xna.Framework.Vector3(xScale, yScale, zScale); }
+		public Vector3 MyScale {
+			get { return new Vector3(xScale, yScale, zScale); }
 			set { xScale = value.X; yScale = value.Y; zScale = value.Z; }
 		}
 		public float xVelocity { get; set; }
 		public float yVelocity { get; set; }
 		public float zVelocity { get; set; }
-		public Microsoft.Xna.Framework.Vector3 MyVelocity {
-			get { return new Microsoft.Xna.Framework.Vector3(xVelocity, yVelocity, zVelocity); }
+		public Vector3 MyVelocity {
+			get { return new Vector3(xVelocity, yVelocity, zVelocity); }
 			set { xVelocity = value.X; yVelocity = value.Y; zVelocity = value.Z; }
 		}
 		public float xAnglocity { get; set; }
 		public float yAnglocity { get; set; }
 		public float zAnglocity { get; set; }
-		public Microsoft.Xna.Framework.Vector3 MyAnglocity {
-			get { return new Microsoft.Xna.Framework.Vector3(xAnglocity, yAnglocity, zAnglocity); }
+		public Vector3 MyAnglocity {
+			get { return new Vector3(xAnglocity, yAnglocity, zAnglocity); }
 			set { xAnglocity = value.X; yAnglocity = value.Y; zAnglocity = value.Z; }
 		}
 		public float xScalocity { get; set; }
 		public float yScalocity { get; set; }
 		public float zScalocity { get; set; }
-		public Microsoft.Xna.Framework.Vector3 MyScalocity {
-			get { return new Microsoft.Xna.Framework.Vector3(xScalocity, yScalocity, zScalocity); }
+		public Vector3 MyScalocity {
+			get { return new Vector3(xScalocity, yScalocity, zScalocity); }
 			set { xScalocity = value.X; yScalocity = value.Y; zScalocity = value.Z; }
 		}
 		public float ScalocityCalibration = .1f;
-		public Shrapnel_Singularity(Shrapnel_Manager manager, OD_Online.User.Game_Player gamePlayer) {
+		public Shrapnel_Singularity(Shrapnel_Manager manager, Game_Player gamePlayer) {
 			MyGamePlayer = gamePlayer;
 			MyShrapnelManager = manager;
 			// Reads the entries in a fixed order from the shared directive index, so each field
@@ -66,41 +71,41 @@ namespace OD_Online.Materials {
 			// player piece used.
 			MyName = Program.Script.GamePlayerDirectives[Program.Script.IdxGamePlayerDirectives++];
 			MyAssetName = Program.Script.GamePlayerDirectives[Program.Script.IdxGamePlayerDirectives++];
-			MyEModel = new OD_Online.Materials.eModel(this, gamePlayer);
+			MyEModel = new eModel(this, gamePlayer);
 			// Skips two entries before each group of three values. The count of skipped entries
 			// must match the script layout, or every later value is read from the wrong slot.
 			Program.Script.IdxGamePlayerDirectives += 2;
-			xPositionOffset = OD_Online.xMath.ToFloat(Program.Script.GamePlayerDirectives[Program.Script.IdxGamePlayerDirectives++]);
-			yPositionOffset = OD_Online.xMath.ToFloat(Program.Script.GamePlayerDirectives[Program.Script.IdxGamePlayerDirectives++]);
-			zPositionOffset = OD_Online.xMath.ToFloat(Program.Script.GamePlayerDirectives[Program.Script.IdxGamePlayerDirectives++]);
+			xPositionOffset = xMath.ToFloat(Program.Script.GamePlayerDirectives[Program.Script.IdxGamePlayerDirectives++]);
+			yPositionOffset = xMath.ToFloat(Program.Script.GamePlayerDirectives[Program.Script.IdxGamePlayerDirectives++]);
+			zPositionOffset = xMath.ToFloat(Program.Script.GamePlayerDirectives[Program.Script.IdxGamePlayerDirectives++]);
 			Program.Script.IdxGamePlayerDirectives += 2;
 			// Rotation and spin values are given in degrees in the script and kept in radians.
-			xRotationOffset = Microsoft.Xna.Framework.MathHelper.ToRadians(OD_Online.xMath.ToFloat(Program.Script.GamePlayerDirectives[Program.Script.IdxGamePlayerDirectives++]));
-			yRotationOffset = Microsoft.Xna.Framework.MathHelper.ToRadians(OD_Online.xMath.ToFloat(Program.Script.GamePlayerDirectives[Program.Script.IdxGamePlayerDirectives++]));
-			zRotationOffset = Microsoft.Xna.Framework.MathHelper.ToRadians(OD_Online.xMath.ToFloat(Program.Script.GamePlayerDirectives[Program.Script.IdxGamePlayerDirectives++]));
+			xRotationOffset = MathHelper.ToRadians(xMath.ToFloat(Program.Script.GamePlayerDirectives[Program.Script.IdxGamePlayerDirectives++]));
+			yRotationOffset = MathHelper.ToRadians(xMath.ToFloat(Program.Script.GamePlayerDirectives[Program.Script.IdxGamePlayerDirectives++]));
+			zRotationOffset = MathHelper.ToRadians(xMath.ToFloat(Program.Script.GamePlayerDirectives[Program.Script.IdxGamePlayerDirectives++]));
 			Program.Script.IdxGamePlayerDirectives += 2;
-			xScale = OD_Online.xMath.ToFloat(Program.Script.GamePlayerDirectives[Program.Script.IdxGamePlayerDirectives++]);
-			yScale = OD_Online.xMath.ToFloat(Program.Script.GamePlayerDirectives[Program.Script.IdxGamePlayerDirectives++]);
-			zScale = OD_Online.xMath.ToFloat(Program.Script.GamePlayerDirectives[Program.Script.IdxGamePlayerDirectives++]);
+			xScale = xMath.ToFloat(Program.Script.GamePlayerDirectives[Program.Script.IdxGamePlayerDirectives++]);
+			yScale = xMath.ToFloat(Program.Script.GamePlayerDirectives[Program.Script.IdxGamePlayerDirectives++]);
+			zScale = xMath.ToFloat(Program.Script.GamePlayerDirectives[Program.Script.IdxGamePlayerDirectives++]);
 			Program.Script.IdxGamePlayerDirectives += 2;
-			xVelocity = OD_Online.xMath.ToFloat(Program.Script.GamePlayerDirectives[Program.Script.IdxGamePlayerDirectives++]);
-			yVelocity = OD_Online.xMath.ToFloat(Program.Script.GamePlayerDirectives[Program.Script.IdxGamePlayerDirectives++]);
-			zVelocity = OD_Online.xMath.ToFloat(Program.Script.GamePlayerDirectives[Program.Script.IdxGamePlayerDirectives++]);
+			xVelocity = xMath.ToFloat(Program.Script.GamePlayerDirectives[Program.Script.IdxGamePlayerDirectives++]);
+			yVelocity = xMath.ToFloat(Program.Script.GamePlayerDirectives[Program.Script.IdxGamePlayerDirectives++]);
+			zVelocity = xMath.ToFloat(Program.Script.GamePlayerDirectives[Program.Script.IdxGamePlayerDirectives++]);
 			Program.Script.IdxGamePlayerDirectives += 2;
 			// These three reads still run so the index advances past the spin entries, even though
 			// the next lines replace the values.
-			xAnglocity = Microsoft.Xna.Framework.MathHelper.ToRadians(OD_Online.xMath.ToFloat(Program.Script.GamePlayerDirectives[Program.Script.IdxGamePlayerDirectives++]));
-			yAnglocity = Microsoft.Xna.Framework.MathHelper.ToRadians(OD_Online.xMath.ToFloat(Program.Script.GamePlayerDirectives[Program.Script.IdxGamePlayerDirectives++]));
-			zAnglocity = Microsoft.Xna.Framework.MathHelper.ToRadians(OD_Online.xMath.ToFloat(Program.Script.GamePlayerDirectives[Program.Script.IdxGamePlayerDirectives++]));
+			xAnglocity = MathHelper.ToRadians(xMath.ToFloat(Program.Script.GamePlayerDirectives[Program.Script.IdxGamePlayerDirectives++]));
+			yAnglocity = MathHelper.ToRadians(xMath.ToFloat(Program.Script.GamePlayerDirectives[Program.Script.IdxGamePlayerDirectives++]));
+			zAnglocity = MathHelper.ToRadians(xMath.ToFloat(Program.Script.GamePlayerDirectives[Program.Script.IdxGamePlayerDirectives++]));
 			// Spin per read of shrapnelRotationMatrix is fixed at 0.004 radians on each axis,
 			// whatever the script holds.
 			xAnglocity = 0.004f;
 			yAnglocity = 0.004f;
 			zAnglocity = 0.004f;
 			Program.Script.IdxGamePlayerDirectives += 2;
-			xScalocity = OD_Online.xMath.ToFloat(Program.Script.GamePlayerDirectives[Program.Script.IdxGamePlayerDirectives++]);
-			yScalocity = OD_Online.xMath.ToFloat(Program.Script.GamePlayerDirectives[Program.Script.IdxGamePlayerDirectives++]);
-			zScalocity = OD_Online.xMath.ToFloat(Program.Script.GamePlayerDirectives[Program.Script.IdxGamePlayerDirectives++]);
+			xScalocity = xMath.ToFloat(Program.Script.GamePlayerDirectives[Program.Script.IdxGamePlayerDirectives++]);
+			yScalocity = xMath.ToFloat(Program.Script.GamePlayerDirectives[Program.Script.IdxGamePlayerDirectives++]);
+			zScalocity = xMath.ToFloat(Program.Script.GamePlayerDirectives[Program.Script.IdxGamePlayerDirectives++]);
 		}
 		public Shrapnel_Singularity(Shrapnel_Manager manager, string assetName, string[] effects, string[] reflections) {
 			MyShrapnelManager = manager;
@@ -109,12 +114,12 @@ namespace OD_Online.Materials {
 			// assetName and arrays.
 			MyName = Program.Script.NpcDirectives[Program.Script.IdxNpcDirectives++];
 			MyAssetName = Program.Script.NpcDirectives[Program.Script.IdxNpcDirectives++];
-			MyEModel = new OD_Online.Materials.eModel(this, assetName, effects, reflections);
+			MyEModel = new eModel(this, assetName, effects, reflections);
 		}
-		public Shrapnel_Singularity(Shrapnel_Manager manager, OD_Online.User.Tracking_Missile_Singularity trackingMissile) {
+		public Shrapnel_Singularity(Shrapnel_Manager manager, Tracking_Missile_Singularity trackingMissile) {
 			MyShrapnelManager = manager;
 			MyTrackingMissile = trackingMissile;
-			MyEModel = new OD_Online.Materials.eModel(this, eModel.TrackingMissileShrapnel);
+			MyEModel = new eModel(this, eModel.TrackingMissileShrapnel);
 			xPositionOffset = .0f;
 			yPositionOffset = .0f;
 			zPositionOffset = 20.0f;
@@ -123,38 +128,38 @@ namespace OD_Online.Materials {
 			zRotationOffset = .0f;
 			// Starts at scale 5 on every axis and grows by 20 * TimeElapsed * 0.1 per axis, so 50
 			// elapsed units gives 5 + 100 = 105.
-			MyScale = new Microsoft.Xna.Framework.Vector3(5.0f);
-			MyScalocity = new Microsoft.Xna.Framework.Vector3(20.0f);
+			MyScale = new Vector3(5.0f);
+			MyScalocity = new Vector3(20.0f);
 		}
-		public Shrapnel_Singularity(Shrapnel_Manager manager, OD_Online.Npcs.Npc_Singularity npc) {
+		public Shrapnel_Singularity(Shrapnel_Manager manager, Npc_Singularity npc) {
 			MyShrapnelManager = manager;
 			MyNpc = npc;
-			MyEModel = new OD_Online.Materials.eModel(this, eModel.NpcShrapnelGel);
+			MyEModel = new eModel(this, eModel.NpcShrapnelGel);
 
-			MyScale = new Microsoft.Xna.Framework.Vector3(5.0f);
-			MyScalocity = new Microsoft.Xna.Framework.Vector3(20.0f);
+			MyScale = new Vector3(5.0f);
+			MyScalocity = new Vector3(20.0f);
 			yAnglocity = 0.004f;
 			zAnglocity = 0.004f;
 			xAnglocity = 0.004f;
 		}
-		public Shrapnel_Singularity(Shrapnel_Manager manager, OD_Online.User.Laser_Beam_Singularity laserBeam) {
+		public Shrapnel_Singularity(Shrapnel_Manager manager, Laser_Beam_Singularity laserBeam) {
 			MyShrapnelManager = manager;
 			MyLaserBeam = laserBeam;
-			MyEModel = new OD_Online.Materials.eModel(this, eModel.LaserMissileShrapnel);
+			MyEModel = new eModel(this, eModel.LaserMissileShrapnel);
 			xPositionOffset = .0f;
 			yPositionOffset = .0f;
 			zPositionOffset = 20.0f;
-			MyScale = new Microsoft.Xna.Framework.Vector3(5.0f);
+			MyScale = new Vector3(5.0f);
 			// Grows more slowly than tracking-missile debris: 3 * 50 * 0.1 = 15 after 50 elapsed
 			// units.
-			MyScalocity = new Microsoft.Xna.Framework.Vector3(3.0f);
+			MyScalocity = new Vector3(3.0f);
 		}
-		public Shrapnel_Singularity(Shrapnel_Manager manager, OD_Online.Npcs.Alien_Missile_Singularity alienMissile) {
+		public Shrapnel_Singularity(Shrapnel_Manager manager, Alien_Missile_Singularity alienMissile) {
 			MyShrapnelManager = manager;
 			MyAlienMissile = alienMissile;
-			MyEModel = new OD_Online.Materials.eModel(this, eModel.AlienMissileShrapnel);
-			MyScale = new Microsoft.Xna.Framework.Vector3(5.0f);
-			MyScalocity = new Microsoft.Xna.Framework.Vector3(20.0f);
+			MyEModel = new eModel(this, eModel.AlienMissileShrapnel);
+			MyScale = new Vector3(5.0f);
+			MyScalocity = new Vector3(20.0f);
 		}
 		/// <summary>
 		/// Sets no owner and no model, so position and rotation fall back to zero. Draw needs
@@ -168,22 +173,22 @@ namespace OD_Online.Materials {
 		/// and Draw both read this, so one drawn frame adds the spin twice. Reading it anywhere
 		/// else also speeds up the spin.
 		/// </summary>
-		Microsoft.Xna.Framework.Matrix shrapnelRotationMatrix {
+		Matrix shrapnelRotationMatrix {
 			get {
-				Microsoft.Xna.Framework.Vector3 rotation = SelectedRotation;
+				Vector3 rotation = SelectedRotation;
 				yRotation += yAnglocity;
 				xRotation += xAnglocity;
 				zRotation += zAnglocity;
 				 // The fixed offset rotation is applied first, then the owner's rotation. Yaw is
 				 // Y, pitch is X and roll is Z.
-				 return Microsoft.Xna.Framework.Matrix.CreateFromYawPitchRoll(yRotationOffset, xRotationOffset, zRotationOffset) * Microsoft.Xna.Framework.Matrix.CreateFromYawPitchRoll(rotation.Y, rotation.X, rotation.Z);
+				 return Matrix.CreateFromYawPitchRoll(yRotationOffset, xRotationOffset, zRotationOffset) * Matrix.CreateFromYawPitchRoll(rotation.Y, rotation.X, rotation.Z);
 			}
 		}
 		/// <summary>
 		/// Owners are checked in a fixed order: player, tracking missile, laser, NPC, then alien
 		/// missile. The first one that is set wins.
 		/// </summary>
-		public Microsoft.Xna.Framework.Vector3 SelectedPosition {
+		public Vector3 SelectedPosition {
 			get { if (MyGamePlayer != null) { 
 					return MyGamePlayer.MyPosition; 
 				} else if (MyTrackingMissile != null) { 
@@ -195,14 +200,14 @@ namespace OD_Online.Materials {
 					return MyNpc.MyPathPointManager.CurrentPosition;
 				} else if (MyAlienMissile != null) {
 					return MyAlienMissile.CurrentPosition; }
-				return Microsoft.Xna.Framework.Vector3.Zero;
+				return Vector3.Zero;
 			}
 		}
 		/// <summary>
 		/// Uses the same owner order as SelectedPosition, so position and rotation always come from
 		/// the same owner.
 		/// </summary>
-		public Microsoft.Xna.Framework.Vector3 SelectedRotation {
+		public Vector3 SelectedRotation {
 			get {
 				if (MyGamePlayer != null) {
 					return MyGamePlayer.MyRotation;
@@ -215,17 +220,17 @@ namespace OD_Online.Materials {
 				} else if (MyAlienMissile != null) {
 					return MyAlienMissile.CurrentRotation;
 				}
-				return Microsoft.Xna.Framework.Vector3.Zero; 
+				return Vector3.Zero; 
 			}
 		}
 		/// <summary>
 		/// The offset is turned by the owner's rotation, so debris set 20 units along Z stays 20
 		/// units in front of a missile as it turns.
 		/// </summary>
-		public Microsoft.Xna.Framework.Vector3 ShrapnelPosition {
+		public Vector3 ShrapnelPosition {
 			get {
 				return SelectedPosition + 
-					Microsoft.Xna.Framework.Vector3.Transform(MyPositionOffset, shrapnelRotationMatrix);
+					Vector3.Transform(MyPositionOffset, shrapnelRotationMatrix);
 			}
 		}
 		/// <summary>
@@ -245,28 +250,28 @@ namespace OD_Online.Materials {
 		public float zScalarChange { 
 			get { return zScalocity * TimeElapsed * ScalocityCalibration; }
 		}
-		public Microsoft.Xna.Framework.Vector3 ScalarChange { 
-			get { return new Microsoft.Xna.Framework.Vector3(xScalarChange, yScalarChange, zScalarChange); }
+		public Vector3 ScalarChange { 
+			get { return new Vector3(xScalarChange, yScalarChange, zScalarChange); }
 		}
 		string fxFile {
 			get { return MyEModel.MyMeshes[0].FxFile; }
 		}
-		public void Draw(OD_Online.Game.Camera camera) {
-			Microsoft.Xna.Framework.Vector3 shrapnelPosition = ShrapnelPosition;
+		public void Draw(Camera camera) {
+			Vector3 shrapnelPosition = ShrapnelPosition;
 
 			// Order matters: scale, then offset and owner rotation, then the accumulated X, Y and
 			// Z spin, then translation. Changing the order moves the spin out of model space.
-			Microsoft.Xna.Framework.Matrix world = Microsoft.Xna.Framework.Matrix.CreateScale(MyScale + ScalarChange) *
+			Matrix world = Matrix.CreateScale(MyScale + ScalarChange) *
 				shrapnelRotationMatrix *
-				Microsoft.Xna.Framework.Matrix.CreateRotationX(xRotation) *
-				Microsoft.Xna.Framework.Matrix.CreateRotationY(yRotation) *
-				Microsoft.Xna.Framework.Matrix.CreateRotationZ(zRotation) *
-				Microsoft.Xna.Framework.Matrix.CreateTranslation(shrapnelPosition);
+				Matrix.CreateRotationX(xRotation) *
+				Matrix.CreateRotationY(yRotation) *
+				Matrix.CreateRotationZ(zRotation) *
+				Matrix.CreateTranslation(shrapnelPosition);
 			for (int i = 0; i < MyEModel.MyMeshes.Count; i++) {
 				eMesh mesh = MyEModel.MyMeshes[i];
 				// Each mesh keeps its bone transform from the model, so multi-part debris holds
 				// its shape.
-				Microsoft.Xna.Framework.Matrix meshWorld = MyEModel.ModelTransforms[mesh.MyBaseMesh.ParentBone.Index] * world;
+				Matrix meshWorld = MyEModel.ModelTransforms[mesh.MyBaseMesh.ParentBone.Index] * world;
 				mesh.Draw(meshWorld, camera);
 			}
 		}
