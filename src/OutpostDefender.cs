@@ -746,7 +746,7 @@ namespace OD_Online
                 MyPacketWriter.Write(gamePlayer.FiredTrackingMissileAtGamePlayerTargetID);
                 MyPacketWriter.Write(gamePlayer.FiredTrackingMissileAtNpcTargetID);
                 MyPacketWriter.Write(gamePlayer.FiredLaserBeam);
-                MyPacketWriter.Write(gamePlayer.KilledNpcX);
+                MyPacketWriter.Write(gamePlayer.KilledNpcID);
 
                 MyPacketWriter.Write(Program.RoundManager.CurrentRoundNumber);
 
@@ -781,7 +781,7 @@ namespace OD_Online
                 gamePlayer.FiredTrackingMissileAtGamePlayerTargetID = -1;
                 gamePlayer.FiredTrackingMissileAtNpcTargetID = -1;
                 gamePlayer.FiredLaserBeam = false;
-                gamePlayer.KilledNpcX = -1;
+                gamePlayer.KilledNpcID = -1;
                 // Send Data
                 if (!localGamer.IsDisposed)
                 {
@@ -843,7 +843,7 @@ namespace OD_Online
                         remoteGamePlayer.FiredTrackingMissileAtGamePlayerTargetID = MyPacketReader.ReadInt16();
                         remoteGamePlayer.FiredTrackingMissileAtNpcTargetID = MyPacketReader.ReadInt16();
                         remoteGamePlayer.FiredLaserBeam = MyPacketReader.ReadBoolean();
-                        remoteGamePlayer.KilledNpcX = MyPacketReader.ReadInt16();
+                        remoteGamePlayer.KilledNpcID = MyPacketReader.ReadInt16();
                         remoteGamePlayer.RoundNumber = MyPacketReader.ReadInt16();
 
                         insultNumber = MyPacketReader.ReadInt16();
@@ -926,9 +926,9 @@ namespace OD_Online
                             {
                                 remoteGamePlayer.FireLaserBeam();
                             }
-                            if (remoteGamePlayer.KilledNpcX > -1)
+                            if (remoteGamePlayer.KilledNpcID > -1)
                             {
-                                Program.MyScene.MyNpcManager.TerminateNpcByID(remoteGamePlayer.KilledNpcX);
+                                Program.MyScene.MyNpcManager.TerminateNpcByID(remoteGamePlayer.KilledNpcID);
                             }
                             if (remoteGamePlayer.RoundNumber > Program.RemoteRoundNumber)
                             {

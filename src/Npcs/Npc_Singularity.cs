@@ -312,7 +312,7 @@ namespace OD_Online.Npcs
             // this ID as the player's kill, so a repeated explosion of the same NPC does not
             // record it again.
             if (original)
-                Program.MyLocalGamePlayer.KilledNpcX = myID;
+                Program.MyLocalGamePlayer.KilledNpcID = myID;
         }
 
         /// <summary>

@@ -66,8 +66,8 @@ namespace OD_Online.User
         /// <summary>Holds a value indicating whether the game player was hit by a tracking missile fired by another game player.</summary>
         private short hitByTrackingMissileGamePlayerSourceID = -1;
 
-        /// <summary>Holds a value indicating whether this game player was killed.</summary>
-        private short killedNpcX = -1;
+        /// <summary>Holds the ID of the npc this game player killed, or -1 when none.</summary>
+        private short killedNpcID = -1;
 
         /// <summary>Holds the subscore involved in determining the score handicap.</summary>
         private float subScoreDivisor = 200f;
@@ -1454,11 +1454,11 @@ namespace OD_Online.User
             set { MyShrapnelManager.IsExploding = value; }
         }
 
-        /// <summary>Holds a value indicating whether this game player was killed.</summary>
-        public Int16 KilledNpcX
+        /// <summary>Holds the ID of the npc this game player killed, or -1 when none.</summary>
+        public Int16 KilledNpcID
         {
-            get { return killedNpcX; }
-            set { killedNpcX = value; }
+            get { return killedNpcID; }
+            set { killedNpcID = value; }
         }
 
         /// <summary>Holds a value indicating whether the game is over and this player is the winner </summary>

@@ -387,7 +387,7 @@ namespace OD_Online.User
                                     {
                                         MyNpcTarget.IsExploding = true;
                                         MyNpcTarget.MyShrapnelManager.IsExploding = true;
-                                        MyGamePlayerParent.KilledNpcX = MyNpcTarget.MyID;
+                                        MyGamePlayerParent.KilledNpcID = MyNpcTarget.MyID;
                                         DetonationPoint = MyNpcTarget.MyPathPointManager.CurrentPosition;
                                         MyNpcTarget.StartExplosion(true);
                                         // PointsWereGranted stops a second beam, or a second check
