@@ -206,7 +206,7 @@ namespace OD_Online.User
             {
                 // Only missiles aimed at the local player count toward the alarm, and the nearest
                 // of them sets the beep rate.
-                bool incomingMissle = false;
+                bool incomingMissile = false;
                 float distance = float.MaxValue;
                 for (int i = 0; i < MissilesReceived; i++)
                 {
@@ -220,7 +220,7 @@ namespace OD_Online.User
                     {
                         // OK - At least one missile is flying toward our player
 
-                        incomingMissle = true;
+                        incomingMissile = true;
 
                         float dist = Vector3.Distance(trackingMissile.InFlightPosition, trackingMissile.MyGamePlayerTarget.MyPosition);
 
@@ -231,7 +231,7 @@ namespace OD_Online.User
                     }
                 }
 
-                if (incomingMissle)
+                if (incomingMissile)
                 {
                     // The countdown drops once per Draw call and beeps when it runs out, so closer
                     // missiles beep more often.
