@@ -875,10 +875,10 @@ namespace OD_Online.User
             for (Int32 i = 0; i < Program.MyGamePlayerCollection.Count; i++)
             {
                 Game_Player gamePlayer = Program.MyGamePlayerCollection[i];
-                Boolean nondead = true;
+                Boolean isEnemy = true;
                 if (Program.MyGameType == GameType.Cooperative)
                 {
-                    nondead = false;
+                    isEnemy = false;
                 }
                 if (Program.MyGameType == GameType.TeamDeathMatch)
                 {
@@ -886,19 +886,19 @@ namespace OD_Online.User
                     {
                         if (gamePlayer.MyIndex == 0 || gamePlayer.MyIndex == 1)
                         {
-                            nondead = false;
+                            isEnemy = false;
                         } // endif
                     }
                     if (MyIndex == 2 || MyIndex == 3)
                     {
                         if (gamePlayer.MyIndex == 2 || gamePlayer.MyIndex == 3)
                         {
-                            nondead = false;
+                            isEnemy = false;
                         } // endif
                     }
                 }
                 // Only remote players that are still alive can be locked onto.
-                if (nondead && !gamePlayer.MyNetworkGamer.IsLocal && !gamePlayer.IsExpired)
+                if (isEnemy && !gamePlayer.MyNetworkGamer.IsLocal && !gamePlayer.IsExpired)
                 {
                     // The direction to the enemy is measured from the crosshair, not from the
                     // craft.
