@@ -119,7 +119,7 @@ namespace OD_Online.User
 
         private int lifeTime = 1200;
 
-        public Vector3 Exp2Characteristics = new Vector3(0.3f, 0.5f, 0.0f);
+        public Vector3 hmeCharacteristics = new Vector3(0.3f, 0.5f, 0.0f);
 
 
         public Tracking_Missile_Singularity(Tracking_Missile_Manager manager, int idx)
@@ -510,7 +510,7 @@ namespace OD_Online.User
 
             if (Program.Sounds.PlaySoundEffects)
             {
-                Program.Sounds.HumanMissileExplosion.Play(Exp2Characteristics.X, Exp2Characteristics.Y, Exp2Characteristics.Z);
+                Program.Sounds.HumanMissileExplosion.Play(hmeCharacteristics.X, hmeCharacteristics.Y, hmeCharacteristics.Z);
             }
 
 
