@@ -103,7 +103,7 @@ namespace OD_Online.User
             Single distance = Vector3.Distance(MyTarget.MyPosition, MyPosition);
 
             // For example, at 500 units away the scale is 3 + 500/100 = 8.
-            MyScale = new Vector3(3 + (distance / 100 / 1)); 
+            MyScale = new Vector3(3 + (distance / 100)); 
 
             //Raise Marker above Target
             Vector3 adjustedPosition = MyTarget.MyPosition;

@@ -165,18 +165,18 @@ namespace OD_Online.User
         {
             // MyIndex keeps the player's real slot, while idx may be remapped below to choose the
             // team's look.
-            MyIndex = (Int16)idx;
+            MyIndex = idx;
             // In team deathmatch both members of a team share one look. Slots 0 and 1 use entry 0
             // and slots 2 and 3 use entry 1, so teammates match in colour.
             if (Program.MyGameType == GameType.TeamDeathMatch)
             {
                 if (MyIndex == 0 || MyIndex == 1)
                 {
-                    idx = (Int16)0;
+                    idx = 0;
                 }
                 if (MyIndex == 2 || MyIndex == 3)
                 {
-                    idx = (Int16)1;
+                    idx = 1;
                 }
             }
 

@@ -268,12 +268,12 @@ namespace OD_Online.User
             if (((dq.X * dq.Y) + (dq.Z * dq.W)) == 0.5)
             {
                 dv.X = (float)(2 * Math.Atan2(dq.X, dq.W));
-                dv.Y = (float)(0);
+                dv.Y = 0;
             }
             else if (((dq.X * dq.Y) + (dq.Z * dq.W)) == -0.5)
             {
                 dv.X = (float)(-2 * Math.Atan2(dq.X, dq.W));
-                dv.Y = (float)(0);
+                dv.Y = 0;
             }
 
             return dv;
