@@ -102,7 +102,6 @@ namespace OD_Online.User
             // The marker turns 0.01 radians per draw call, so its spin speed follows the frame
             // rate, not elapsed time.
             yRotationOffset += 0.01f;
-            Vector3 modelRot = MyRotationOffset;
             Vector3 playerPos = MyGamePlayer.MyPosition;
            
             float distanceScale = Vector3.Distance(modelPos, playerPos);

@@ -583,8 +583,6 @@ namespace OD_Online.User
 
                         updatePosition();
 
-                        Vector3 tmpV = TargetPosition;
-
 
                         // The missile is treated as an axis-aligned cube whose half-size is
                         // DetonationRadius (20 by default), centred on its position.
