@@ -88,8 +88,8 @@ namespace OD_Online.User
         public void Draw (OD_Online.Game.Camera camera)
         {
             Vector3 npcPosition = MyNpcTarget.MyPathPointManager.CurrentPosition + MyPositionOffset;
-            Vector3 rotationToTargetX = new Vector3(0, 0, 0);
-            rotationToTargetX += MyRotationOffset;
+            Vector3 markerRotation = new Vector3(0, 0, 0);
+            markerRotation += MyRotationOffset;
 
             Vector3 gamePlayerPosition = MyGamePlayer.MyPosition;
             float distance = Vector3.Distance(npcPosition, gamePlayerPosition);
@@ -101,7 +101,7 @@ namespace OD_Online.User
             // not affect the scale.
             npcPosition.Y = npcPosition.Y + 20;
             // Only the Z rotation offset is used, and the arrow does not turn to face the camera.
-            Matrix myWorld = Matrix.CreateScale(MyScale) * Matrix.CreateFromYawPitchRoll(0, 0, rotationToTargetX.Z) * Matrix.CreateTranslation(npcPosition);
+            Matrix myWorld = Matrix.CreateScale(MyScale) * Matrix.CreateFromYawPitchRoll(0, 0, markerRotation.Z) * Matrix.CreateTranslation(npcPosition);
             Matrix finalTransform;
             foreach (ModelMesh mesh in MyModel.Meshes)
             {
