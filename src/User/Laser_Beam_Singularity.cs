@@ -170,7 +170,7 @@ namespace OD_Online.User
             InFlightRotation = MyGamePlayerParent.MyCrossHair.SelectedRotation;
             // The model is built along a different axis, so this adds the same -90 degree pitch
             // that RotationOffset holds.
-            xInFlightRotation += MathHelper.ToRadians(-90);
+            xInFlightRotation += RotationOffset.X;
             InFlightScale = MyInitialScale;
 
             InitialPosition = InFlightPosition;
