@@ -66,8 +66,8 @@ namespace OD_Online.User
         /// <summary>Holds a value indicating whether the game player was hit by a tracking missile fired by another game player.</summary>
         private short hitByTrackingMissileGamePlayerSourceID = -1;
 
-        /// <summary>Holds a value indicating whether this game player was killed.</summary>
-        private short killedNpcX = -1;
+        /// <summary>Holds the ID of the npc this game player killed, or -1 when none.</summary>
+        private short killedNpcID = -1;
 
         /// <summary>Holds the subscore involved in determining the score handicap.</summary>
         private float subScoreDivisor = 200f;
@@ -165,18 +165,18 @@ namespace OD_Online.User
         {
             // MyIndex keeps the player's real slot, while idx may be remapped below to choose the
             // team's look.
-            MyIndex = (Int16)idx;
+            MyIndex = idx;
             // In team deathmatch both members of a team share one look. Slots 0 and 1 use entry 0
             // and slots 2 and 3 use entry 1, so teammates match in colour.
             if (Program.MyGameType == GameType.TeamDeathMatch)
             {
                 if (MyIndex == 0 || MyIndex == 1)
                 {
-                    idx = (Int16)0;
+                    idx = 0;
                 }
                 if (MyIndex == 2 || MyIndex == 3)
                 {
-                    idx = (Int16)1;
+                    idx = 1;
                 }
             }
 
@@ -875,10 +875,10 @@ namespace OD_Online.User
             for (Int32 i = 0; i < Program.MyGamePlayerCollection.Count; i++)
             {
                 Game_Player gamePlayer = Program.MyGamePlayerCollection[i];
-                Boolean nondead = true;
+                Boolean isEnemy = true;
                 if (Program.MyGameType == GameType.Cooperative)
                 {
-                    nondead = false;
+                    isEnemy = false;
                 }
                 if (Program.MyGameType == GameType.TeamDeathMatch)
                 {
@@ -886,19 +886,19 @@ namespace OD_Online.User
                     {
                         if (gamePlayer.MyIndex == 0 || gamePlayer.MyIndex == 1)
                         {
-                            nondead = false;
+                            isEnemy = false;
                         } // endif
                     }
                     if (MyIndex == 2 || MyIndex == 3)
                     {
                         if (gamePlayer.MyIndex == 2 || gamePlayer.MyIndex == 3)
                         {
-                            nondead = false;
+                            isEnemy = false;
                         } // endif
                     }
                 }
                 // Only remote players that are still alive can be locked onto.
-                if (nondead && !gamePlayer.MyNetworkGamer.IsLocal && !gamePlayer.IsExpired)
+                if (isEnemy && !gamePlayer.MyNetworkGamer.IsLocal && !gamePlayer.IsExpired)
                 {
                     // The direction to the enemy is measured from the crosshair, not from the
                     // craft.
@@ -1454,11 +1454,11 @@ namespace OD_Online.User
             set { MyShrapnelManager.IsExploding = value; }
         }
 
-        /// <summary>Holds a value indicating whether this game player was killed.</summary>
-        public Int16 KilledNpcX
+        /// <summary>Holds the ID of the npc this game player killed, or -1 when none.</summary>
+        public Int16 KilledNpcID
         {
-            get { return killedNpcX; }
-            set { killedNpcX = value; }
+            get { return killedNpcID; }
+            set { killedNpcID = value; }
         }
 
         /// <summary>Holds a value indicating whether the game is over and this player is the winner </summary>
