@@ -24,7 +24,7 @@ namespace OD_Online.Npcs
         public Npc_Singularity MyNpc { get; set; }
 
         public int RearmTime = 200;
-        public bool armNextMissle = true;
+        public bool armNextMissile = true;
         /// <summary>
         /// Speeds are negative, so a more negative value is faster; the min/max checks below work
         /// in that sense.
@@ -66,7 +66,7 @@ namespace OD_Online.Npcs
                 Alien_Missile_Singularity missile = MyAlienMissiles[i];
                 missile.Reset();
             }
-            armNextMissle = true;
+            armNextMissile = true;
             forwardSpeed = missile0Speed;
             roundNumber = 0;
             this.FiringDistance = firingDistance;
@@ -87,7 +87,7 @@ namespace OD_Online.Npcs
                     // Once the first missile is dormant again, a new volley is armed.
                     if (missile.MyMissileState == MissileState.Dormant)
                     {
-                        armNextMissle = true;
+                        armNextMissile = true;
                     }
                 }
                 if (missile.Fired)
@@ -108,13 +108,13 @@ namespace OD_Online.Npcs
                     // numberAlienMissiles missiles.
                     if (i < numberAlienMissiles - 1)
                     {
-                        armNextMissle = true;
+                        armNextMissile = true;
                     }
                 }
-                else if (armNextMissle)
+                else if (armNextMissile)
                 {
                     missile.TimeToRearm = RearmTime;
-                    armNextMissle = false;
+                    armNextMissile = false;
                     // Speed grows with the round number and the missile's place in the volley; the
                     // limit is kept with "<" because speeds are negative.
                     forwardSpeed = Program.Npc.Round0MissileSpeed +

@@ -331,7 +331,7 @@ namespace OD_Online.Npcs
             MyAlienMissileManager.Reset(missile0Speed, activationDistance);
             // Set after the missile manager's Reset so the next missile is armed whatever that
             // Reset left behind.
-            MyAlienMissileManager.armNextMissle = true;
+            MyAlienMissileManager.armNextMissile = true;
         }
 
         /// <summary>

@@ -9,7 +9,7 @@ namespace OD_Online.Npcs
     {
         public List<Path_Segment> MyPathSegments { get; set; }
         public Npc_Singularity MyNpc { get; set; }
-        public Alien_Missile_Singularity MyAlienMissle { get; set; }
+        public Alien_Missile_Singularity MyAlienMissile { get; set; }
         public string MyName { get; set; }
 
         private bool Initiated;
