@@ -246,11 +246,11 @@ namespace OD_Online.Npcs
             Vector3 euler = RotationVectorFromQuaternion(dq);
 
             float pi = (float)Math.PI;
-            float applyunderl = 0.2f;
+            float spinStep = 0.2f;
             xRotationOffset = -euler.Y;
             // Adding pi flips the yaw, because the matrix Forward points away from the target.
             yRotationOffset = euler.X + pi;
-            zRotationOffset += applyunderl;
+            zRotationOffset += spinStep;
 
             Vector3 pos = Vector3.Forward;
             Vector3 mom = Vector3.Transform(pos, rot) * ForwardSpeed;
