@@ -196,10 +196,8 @@ namespace OD_Online.Npcs
         public Matrix RotateTowardsMatrix(Vector3 targetPosition, Vector3 currentPosition)
         {
             Matrix rot = new Matrix();
-            Vector3 target = targetPosition;
-            Vector3 my = currentPosition;
 
-            rot.Forward = Vector3.Normalize(my - target);
+            rot.Forward = Vector3.Normalize(currentPosition - targetPosition);
             rot.Right = Vector3.Normalize(Vector3.Cross(rot.Forward, Vector3.Up));
             rot.Up = Vector3.Normalize(Vector3.Cross(rot.Right, rot.Forward));
 

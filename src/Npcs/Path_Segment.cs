@@ -288,8 +288,7 @@ namespace OD_Online.Npcs
         {
             get
             {
-                int trickTime = System.Environment.TickCount;
-                return trickTime;
+                return System.Environment.TickCount;
             }
         }
 
