@@ -548,7 +548,7 @@ namespace OD_Online.Npcs
                                 Cuboid_Singularity cuboid = npc.MyCuboidManager.MyCuboids[j];
                                 cuboid.RefreshFaces();
 
-                                Int32 vertexCount = 8;
+                                Int32 vertexCount = Cuboid_Singularity.NumberCorners;
                                 for (Int32 e = 0; e < vertexCount; e++)
                                 {
                                     if (xMinNpc > cuboid.Locations[e].X) { xMinNpc = cuboid.Locations[e].X; }
