@@ -599,7 +599,6 @@ namespace OD_Online.Npcs
                         if (MyGamePlayerTarget.MyMissionFailure == MissionFailureType.None)
                         {
                             MyGamePlayerTarget.MyMissionFailure = MissionFailureType.DefeatByAlien;
-                            MyGamePlayerTarget.MyMissionFailure = MissionFailureType.DefeatByAlien;
                             if (Program.MyNpcDifficultyLevel == NpcDifficultyLevel.NewRecruit) { MyGamePlayerTarget.MyScore -= 200f; }
                             if (Program.MyNpcDifficultyLevel == NpcDifficultyLevel.Rookie) { MyGamePlayerTarget.MyScore -= 300f; }
                             if (Program.MyNpcDifficultyLevel == NpcDifficultyLevel.Experienced) { MyGamePlayerTarget.MyScore -= 400f; }
