@@ -385,9 +385,9 @@ namespace OD_Online.Npcs
             {
                 if (MyEModel != null)
                 {
-                    // objectWorldMatrix_interceptor
+                    // objectWorldMatrix
 
-                    Matrix objectWorldMatrix_interceptor =
+                    Matrix objectWorldMatrix =
                           Matrix.CreateScale(MyPathPointManager.CurrentScale)
                         * Matrix.CreateFromYawPitchRoll(MyPathPointManager.yCurrentRotation,
                             MyPathPointManager.xCurrentRotation, MyPathPointManager.zCurrentRotation)
@@ -402,7 +402,7 @@ namespace OD_Online.Npcs
                         // translate, so scaling and rotation happen about the model origin.
                         eMesh mesh = MyEModel.MyMeshes[i];
 
-                        Matrix worldTransform = MyEModel.ModelTransforms[mesh.MyBaseMesh.ParentBone.Index] * objectWorldMatrix_interceptor;
+                        Matrix worldTransform = MyEModel.ModelTransforms[mesh.MyBaseMesh.ParentBone.Index] * objectWorldMatrix;
 
                         mesh.Draw(worldTransform, camera);
                     }
