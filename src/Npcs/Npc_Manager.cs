@@ -23,7 +23,7 @@ namespace OD_Online.Npcs
     /// </summary>
     public class Npc_Manager 
     {
-        // The current number of theNpcs that are represented as a list.
+        // The current number of NPCs that are represented as a list.
         private int npcCount; 
         private int npcsDestroyed;
         private int startIndex = 0;
@@ -43,7 +43,7 @@ namespace OD_Online.Npcs
         private Npc_Singularity npc;
 
         // Reference to the local gamePlayer. This is also available to all
-        // theNpcs through a global.
+        // the NPCs through a global.
         private Game_Player gamePlayer;
 
         public float AlienMissileScore { 
@@ -116,7 +116,7 @@ namespace OD_Online.Npcs
         }
 
 
-        // Easy levels limit the number of theNpcs to be destroyed and consequently
+        // Easy levels limit the number of NPCs to be destroyed and consequently
         // the number of initial alien missiles fired.
         private int NumberNpcsAtStart
         {
@@ -162,7 +162,7 @@ namespace OD_Online.Npcs
         public List<Npc_Singularity> MyNpcs { get; set; }
 
 
-        // Number of theNpcs is greater for fewer players
+        // Number of NPCs is greater for fewer players
         public int MaxNpcs
         {
             get
@@ -188,7 +188,7 @@ namespace OD_Online.Npcs
         /// </summary>
         private void LoadNpcFromCache(int cacheIdx)
         {
-            // Recongfigure the script parser to use the next theNpcs in the cache list
+            // Reconfigure the script parser to use the next NPC in the cache list
             Program.Script.NpcDirectives = new List<String>();
 
             Stream[] zFileStream = new Stream[1];
@@ -241,7 +241,7 @@ namespace OD_Online.Npcs
             if (numberNpcs > MaxNpcs)
                 numberNpcs = MaxNpcs;
 
-            // Instantiate the initial level of theNpcs							
+            // Instantiate the initial level of the NPCs							
             for (int assetIndices = 0; assetIndices < numberNpcs; assetIndices++)
             {
                 // The window starts at startIndex, so unit k of this round uses cache entry
@@ -282,14 +282,14 @@ namespace OD_Online.Npcs
                 MyNpcs.Add(zNpc); 
             }
 
-            // Update the round number in RoundManager that is based on theNpcs.
+            // Update the round number in RoundManager that is based on the NPCs.
             Program.RoundManager.CurrentRoundNumber = roundNumber;
 
-            // Our algorithm is to cycle through theNpcs.
+            // Our algorithm is to cycle through the NPCs.
             if ((startIndex + numberNpcs) <= MyNpcCache.Length)
                 ++startIndex;
 
-            // Since we have done a reset of theNpcs, we should also allocate
+            // Since we have done a reset of the NPCs, we should also allocate
             // relatively safe locations for gamePlayers.
 
             for (int i = 0; i < Program.MyGamePlayerCollection.Count; i++)
@@ -389,7 +389,7 @@ namespace OD_Online.Npcs
                 }
             }
 
-            // If round is complete we reset theNpcs
+            // If round is complete we reset the NPCs
             if (MyNpcs.Count > 0)
             {
                 // With an empty list this block is skipped, so the round can never complete.
