@@ -242,11 +242,11 @@ namespace OD_Online.Npcs
                 numberNpcs = MaxNpcs;
 
             // Instantiate the initial level of the NPCs							
-            for (int assetIndices = 0; assetIndices < numberNpcs; assetIndices++)
+            for (int npcIndex = 0; npcIndex < numberNpcs; npcIndex++)
             {
                 // The window starts at startIndex, so unit k of this round uses cache entry
                 // startIndex + k.
-                int cacheIdx = assetIndices + startIndex;
+                int cacheIdx = npcIndex + startIndex;
 
                 // There should never be more Npcs than cache entries. If there are we
                 // will just use the last one.
@@ -257,7 +257,7 @@ namespace OD_Online.Npcs
                 // holds only one script at a time.
                 LoadNpcFromCache(cacheIdx);
 
-                Npc_Singularity zNpc = new Npc_Singularity(this, assetIndices);
+                Npc_Singularity zNpc = new Npc_Singularity(this, npcIndex);
 
                 float activationDistanceMin = zNpc.InitialActivationDistance;
                 float activationDistanceIncrement = zNpc.ActivationDistanceIncrement;
@@ -272,7 +272,7 @@ namespace OD_Online.Npcs
 
                 // Missile0Speed already applies this floor, so the check here does not change the
                 // value.
-                float speedMax = Missile0Speed(assetIndices);
+                float speedMax = Missile0Speed(npcIndex);
 
                 if (speedMax < Program.Npc.MaxMissileSpeed)
                     speedMax = Program.Npc.MaxMissileSpeed;
