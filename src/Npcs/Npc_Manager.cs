@@ -191,18 +191,16 @@ namespace OD_Online.Npcs
             // Reconfigure the script parser to use the next NPC in the cache list
             Program.Script.NpcDirectives = new List<String>();
 
-            Stream[] zFileStream = new Stream[1];
+            Stream zFileStream = TitleContainer.OpenStream(MyNpcCache[cacheIdx]);
 
-            zFileStream[0] = TitleContainer.OpenStream(MyNpcCache[cacheIdx]);
-
-            StreamReader zSR = new StreamReader(zFileStream[0]);
+            StreamReader zSR = new StreamReader(zFileStream);
 
             while (!zSR.EndOfStream)
             {
                 Program.Script.NpcDirectives.Add(zSR.ReadLine());
             }
 
-            zFileStream[0].Close();
+            zFileStream.Close();
 
             Program.Script.IdxNpcDirectives = 0;
         }
