@@ -250,8 +250,7 @@ namespace OD_Online.Npcs
             yRotationOffset = euler.X + pi;
             zRotationOffset += spinStep;
 
-            Vector3 pos = Vector3.Forward;
-            Vector3 mom = Vector3.Transform(pos, rot) * ForwardSpeed;
+            Vector3 mom = Vector3.Transform(Vector3.Forward, rot) * ForwardSpeed;
             InFlightPosition += mom;
         }
 
