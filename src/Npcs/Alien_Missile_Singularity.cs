@@ -196,10 +196,8 @@ namespace OD_Online.Npcs
         public Matrix RotateTowardsMatrix(Vector3 targetPosition, Vector3 currentPosition)
         {
             Matrix rot = new Matrix();
-            Vector3 target = targetPosition;
-            Vector3 my = currentPosition;
 
-            rot.Forward = Vector3.Normalize(my - target);
+            rot.Forward = Vector3.Normalize(currentPosition - targetPosition);
             rot.Right = Vector3.Normalize(Vector3.Cross(rot.Forward, Vector3.Up));
             rot.Up = Vector3.Normalize(Vector3.Cross(rot.Right, rot.Forward));
 
@@ -246,14 +244,13 @@ namespace OD_Online.Npcs
             Vector3 euler = RotationVectorFromQuaternion(dq);
 
             float pi = (float)Math.PI;
-            float applyunderl = 0.2f;
+            float spinStep = 0.2f;
             xRotationOffset = -euler.Y;
             // Adding pi flips the yaw, because the matrix Forward points away from the target.
             yRotationOffset = euler.X + pi;
-            zRotationOffset += applyunderl;
+            zRotationOffset += spinStep;
 
-            Vector3 pos = Vector3.Forward;
-            Vector3 mom = Vector3.Transform(pos, rot) * ForwardSpeed;
+            Vector3 mom = Vector3.Transform(Vector3.Forward, rot) * ForwardSpeed;
             InFlightPosition += mom;
         }
 
@@ -550,7 +547,7 @@ namespace OD_Online.Npcs
                                 Cuboid_Singularity cuboid = npc.MyCuboidManager.MyCuboids[j];
                                 cuboid.RefreshFaces();
 
-                                Int32 vertexCount = 8;
+                                Int32 vertexCount = Cuboid_Singularity.NumberCorners;
                                 for (Int32 e = 0; e < vertexCount; e++)
                                 {
                                     if (xMinNpc > cuboid.Locations[e].X) { xMinNpc = cuboid.Locations[e].X; }
@@ -600,7 +597,6 @@ namespace OD_Online.Npcs
                         MyGamePlayerTarget.MyShrapnelManager.IsExploding = true;
                         if (MyGamePlayerTarget.MyMissionFailure == MissionFailureType.None)
                         {
-                            MyGamePlayerTarget.MyMissionFailure = MissionFailureType.DefeatByAlien;
                             MyGamePlayerTarget.MyMissionFailure = MissionFailureType.DefeatByAlien;
                             if (Program.MyNpcDifficultyLevel == NpcDifficultyLevel.NewRecruit) { MyGamePlayerTarget.MyScore -= 200f; }
                             if (Program.MyNpcDifficultyLevel == NpcDifficultyLevel.Rookie) { MyGamePlayerTarget.MyScore -= 300f; }

@@ -23,7 +23,7 @@ namespace OD_Online.Npcs
     /// </summary>
     public class Npc_Manager 
     {
-        // The current number of theNpcs that are represented as a list.
+        // The current number of NPCs that are represented as a list.
         private int npcCount; 
         private int npcsDestroyed;
         private int startIndex = 0;
@@ -43,7 +43,7 @@ namespace OD_Online.Npcs
         private Npc_Singularity npc;
 
         // Reference to the local gamePlayer. This is also available to all
-        // theNpcs through a global.
+        // the NPCs through a global.
         private Game_Player gamePlayer;
 
         public float AlienMissileScore { 
@@ -116,7 +116,7 @@ namespace OD_Online.Npcs
         }
 
 
-        // Easy levels limit the number of theNpcs to be destroyed and consequently
+        // Easy levels limit the number of NPCs to be destroyed and consequently
         // the number of initial alien missiles fired.
         private int NumberNpcsAtStart
         {
@@ -162,7 +162,7 @@ namespace OD_Online.Npcs
         public List<Npc_Singularity> MyNpcs { get; set; }
 
 
-        // Number of theNpcs is greater for fewer players
+        // Number of NPCs is greater for fewer players
         public int MaxNpcs
         {
             get
@@ -188,21 +188,19 @@ namespace OD_Online.Npcs
         /// </summary>
         private void LoadNpcFromCache(int cacheIdx)
         {
-            // Recongfigure the script parser to use the next theNpcs in the cache list
+            // Reconfigure the script parser to use the next NPC in the cache list
             Program.Script.NpcDirectives = new List<String>();
 
-            Stream[] zFileStream = new Stream[1];
+            Stream zFileStream = TitleContainer.OpenStream(MyNpcCache[cacheIdx]);
 
-            zFileStream[0] = TitleContainer.OpenStream(MyNpcCache[cacheIdx]);
-
-            StreamReader zSR = new StreamReader(zFileStream[0]);
+            StreamReader zSR = new StreamReader(zFileStream);
 
             while (!zSR.EndOfStream)
             {
                 Program.Script.NpcDirectives.Add(zSR.ReadLine());
             }
 
-            zFileStream[0].Close();
+            zFileStream.Close();
 
             Program.Script.IdxNpcDirectives = 0;
         }
@@ -241,12 +239,12 @@ namespace OD_Online.Npcs
             if (numberNpcs > MaxNpcs)
                 numberNpcs = MaxNpcs;
 
-            // Instantiate the initial level of theNpcs							
-            for (int assetIndices = 0; assetIndices < numberNpcs; assetIndices++)
+            // Instantiate the initial level of the NPCs							
+            for (int npcIndex = 0; npcIndex < numberNpcs; npcIndex++)
             {
                 // The window starts at startIndex, so unit k of this round uses cache entry
                 // startIndex + k.
-                int cacheIdx = assetIndices + startIndex;
+                int cacheIdx = npcIndex + startIndex;
 
                 // There should never be more Npcs than cache entries. If there are we
                 // will just use the last one.
@@ -257,7 +255,7 @@ namespace OD_Online.Npcs
                 // holds only one script at a time.
                 LoadNpcFromCache(cacheIdx);
 
-                Npc_Singularity zNpc = new Npc_Singularity(this, assetIndices);
+                Npc_Singularity zNpc = new Npc_Singularity(this, npcIndex);
 
                 float activationDistanceMin = zNpc.InitialActivationDistance;
                 float activationDistanceIncrement = zNpc.ActivationDistanceIncrement;
@@ -272,7 +270,7 @@ namespace OD_Online.Npcs
 
                 // Missile0Speed already applies this floor, so the check here does not change the
                 // value.
-                float speedMax = Missile0Speed(assetIndices);
+                float speedMax = Missile0Speed(npcIndex);
 
                 if (speedMax < Program.Npc.MaxMissileSpeed)
                     speedMax = Program.Npc.MaxMissileSpeed;
@@ -282,14 +280,14 @@ namespace OD_Online.Npcs
                 MyNpcs.Add(zNpc); 
             }
 
-            // Update the round number in RoundManager that is based on theNpcs.
+            // Update the round number in RoundManager that is based on the NPCs.
             Program.RoundManager.CurrentRoundNumber = roundNumber;
 
-            // Our algorithm is to cycle through theNpcs.
+            // Our algorithm is to cycle through the NPCs.
             if ((startIndex + numberNpcs) <= MyNpcCache.Length)
                 ++startIndex;
 
-            // Since we have done a reset of theNpcs, we should also allocate
+            // Since we have done a reset of the NPCs, we should also allocate
             // relatively safe locations for gamePlayers.
 
             for (int i = 0; i < Program.MyGamePlayerCollection.Count; i++)
@@ -389,7 +387,7 @@ namespace OD_Online.Npcs
                 }
             }
 
-            // If round is complete we reset theNpcs
+            // If round is complete we reset the NPCs
             if (MyNpcs.Count > 0)
             {
                 // With an empty list this block is skipped, so the round can never complete.
