@@ -1859,7 +1859,7 @@ namespace OD_Online
             }
             if (Program.MyGameState != GameState.SceneIOError)
             {
-                Program.MyScene = new Scene_V5();
+                Program.MyScene = new Scene();
                 sceneLoaded = true;
                 Program.MyGameState = GameState.DrawGameLobbySceneLoaded;
             }

@@ -11,7 +11,7 @@ namespace OD_Online
         public static NpcDifficultyLevel MyNpcDifficultyLevel { get; set; }
         public static GameType MyGameType { get; set; }
         public static GameState MyGameState { get; set; }
-        public static Game.Scene_V5 MyScene { get; set; }
+        public static Game.Scene MyScene { get; set; }
         public static User.Game_Player MyLocalGamePlayer { get; set; }
         public static List<User.Game_Player> MyGamePlayerCollection { get; set; }
         private static bool gameComplete = false;

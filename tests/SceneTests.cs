@@ -30,7 +30,7 @@ namespace OD_Online.Tests
             }
             GameDriver.RunUntil(() => Program.MyGameState == GameState.PlayingGame, 3000);
 
-            Game.Scene_V5 scene = Program.MyScene;
+            Game.Scene scene = Program.MyScene;
             Assert.Equal(Program.Scenes.ID.IslandCity, scene.MyName);
             Assert.Equal(10, scene.MyGamePieceManager.MyGamePieces.Count);
             Assert.Equal(9, scene.MyGamePieceManager.MyGamePieces.Sum(piece => piece.MyCdVolumeManager.MyCdVolumes.Count));

@@ -29,7 +29,7 @@ namespace OD_Online.Game_Pieces
         /// <summary>
         /// A pointer to the scene that this object is loaded into.
         /// </summary>
-        public Scene_V5 MyScene { get; set; }
+        public Scene MyScene { get; set; }
 
         #endregion
 
@@ -38,7 +38,7 @@ namespace OD_Online.Game_Pieces
         /// <summary>
         /// The class constructor method.
         /// </summary>
-        public Game_Piece_Manager(Scene_V5 scene)
+        public Game_Piece_Manager(Scene scene)
         {
             MyScene = scene;
 

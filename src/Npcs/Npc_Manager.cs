@@ -91,7 +91,7 @@ namespace OD_Online.Npcs
             "Game/Npcs/Air Shark 2.npcXBox"  
         };
  
-        public Npc_Manager(Scene_V5 scene)
+        public Npc_Manager(Scene scene)
         {
             MyNpcs = new List<Npc_Singularity>();
             MyScene = scene;
@@ -305,7 +305,7 @@ namespace OD_Online.Npcs
             }
         }
 
-        public Scene_V5 MyScene { get; set; }
+        public Scene MyScene { get; set; }
 
         public int AlienShotsFired { get; set; }
         public int AlienShotsActive { get; set; }

@@ -14,7 +14,7 @@ namespace OD_Online.Refilling_Zones
     /// </summary>
     public class Refilling_Zone_Manager
     {
-        public Refilling_Zone_Manager(OD_Online.Game.Scene_V5 scene)
+        public Refilling_Zone_Manager(OD_Online.Game.Scene scene)
         {
             MyScene = scene;
             MyRefillingZones = new List<Refilling_Zone_Singularity>();
@@ -25,7 +25,7 @@ namespace OD_Online.Refilling_Zones
         }
 
         public List<Refilling_Zone_Singularity> MyRefillingZones { get; set; }
-        public OD_Online.Game.Scene_V5 MyScene { get; set; }
+        public OD_Online.Game.Scene MyScene { get; set; }
 
         public float RefillingZoneFillingDistance = 1000f;
 

@@ -9,7 +9,7 @@ using OD_Online.Refilling_Zones;
 
 namespace OD_Online.Game
 {
-    public class Scene_V5
+    public class Scene
     {
         private string myName = "No Name";
         public string MyName { get { return myName; } set { myName = value; } }
@@ -925,7 +925,7 @@ namespace OD_Online.Game
         /// IdxSceneDirectives forward as it goes. The index is reset to 0 first, so the script must
         /// start with the scene name and then the sky texture file name.
         /// </summary>
-        public Scene_V5()
+        public Scene()
         {
 
             Program.Script.IdxSceneDirectives = 0;
