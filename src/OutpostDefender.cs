@@ -1017,7 +1017,7 @@ namespace OD_Online
             }
             return false;
         }
-        public bool agpButtonPressed(Buttons button)
+        public bool ActiveGamePadButtonPressed(Buttons button)
         {
             if (Guide.IsVisible)
             {
@@ -2187,7 +2187,7 @@ namespace OD_Online
             }
             complimentDisplayTime--;
             MySpriteBatch.End();
-            if (agpButtonPressed(Buttons.Back))
+            if (ActiveGamePadButtonPressed(Buttons.Back))
             {
                 if (IsHost && (MyNetworkSession.SessionState == NetworkSessionState.Playing))
                 {
@@ -2197,15 +2197,15 @@ namespace OD_Online
                 MyNetworkSession = null;
                 Program.MyGameState = GameState.InitializeMainMenu;
             }
-            if (agpButtonPressed(Buttons.Y))
+            if (ActiveGamePadButtonPressed(Buttons.Y))
             {
                 AllowJoin = !AllowJoin;
             }
-            if (agpButtonPressed(Buttons.A))
+            if (ActiveGamePadButtonPressed(Buttons.A))
             {
                 showHelp = !showHelp;
             }
-            if (agpButtonPressed(Buttons.DPadLeft) && (insultDisplayTime < 0) && (complimentDisplayTime < 0))
+            if (ActiveGamePadButtonPressed(Buttons.DPadLeft) && (insultDisplayTime < 0) && (complimentDisplayTime < 0))
             {
                 insultIdx++;
                 if (insultIdx >= Program.Textures.Insults.Count)
@@ -2214,7 +2214,7 @@ namespace OD_Online
                 }
                 insultNumber = (short)insultIdx;
             }
-            if (agpButtonPressed(Buttons.DPadRight) && (complimentDisplayTime < 0) && (insultDisplayTime < 0))
+            if (ActiveGamePadButtonPressed(Buttons.DPadRight) && (complimentDisplayTime < 0) && (insultDisplayTime < 0))
             {
                 complimentIdx++;
                 if (complimentIdx >= Program.Textures.Compliments.Count)
