@@ -37,7 +37,7 @@ namespace OD_Online
         readonly GamePadState[] MyLastGamePadStates = new GamePadState[4];
         bool gameFound = false;
         bool isGuest;
-        bool hasProfile;
+        bool isSignedInToLive;
         GamerPrivilegeSetting allowCommunication;        
 
         SignedInGamer signedInGamer1;
@@ -693,7 +693,7 @@ namespace OD_Online
                 String name = MySignedInGamer.DisplayName;
                 GameDefaults gameDefaults = MySignedInGamer.GameDefaults;
                 isGuest = MySignedInGamer.IsGuest;
-                hasProfile = MySignedInGamer.IsSignedInToLive;
+                isSignedInToLive = MySignedInGamer.IsSignedInToLive;
 
                 GamerPrivileges privileges = MySignedInGamer.Privileges;
                 allowCommunication = privileges.AllowCommunication;
