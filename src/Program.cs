@@ -241,7 +241,7 @@ namespace OD_Online
 
 
             private static bool stopWatchEnabled;
-            private static long drawTimeAsMilliSeconds;
+            private static long drawTimeAsTicks;
             private static long updateTimeAsTicks;
 
             #endregion
@@ -253,15 +253,15 @@ namespace OD_Online
                 set { stopWatchEnabled = value; }
             }
             /// <summary>
-            /// The stored value is a raw Stopwatch tick count despite the field's name. The getter
+            /// The stored value is a raw Stopwatch tick count. The getter
             /// converts it to milliseconds using Stopwatch.Frequency, so the setter expects ticks,
             /// not milliseconds. For example, 30000 ticks at a frequency of 3,000,000 reads back as
             /// 10 ms. The fractional part of anything assigned is dropped by the cast to long.
             /// </summary>
             public static float DrawTimeAsMilliSeconds
             {
-                get { return drawTimeAsMilliSeconds * 1000f / System.Diagnostics.Stopwatch.Frequency; }
-                set { drawTimeAsMilliSeconds = (long)value; }
+                get { return drawTimeAsTicks * 1000f / System.Diagnostics.Stopwatch.Frequency; }
+                set { drawTimeAsTicks = (long)value; }
             }
             /// <summary>
             /// Same rule as DrawTimeAsMilliSeconds: assign elapsed ticks and read milliseconds
@@ -281,7 +281,7 @@ namespace OD_Online
 
 
             private static bool stopWatchEnabled;
-            private static long drawTimeAsMilliSeconds;
+            private static long drawTimeAsTicks;
 
             #endregion
 
@@ -296,8 +296,8 @@ namespace OD_Online
             /// </summary>
             public static float DrawTimeAsMilliSeconds
             {
-                get { return drawTimeAsMilliSeconds * 1000f / System.Diagnostics.Stopwatch.Frequency; }
-                set { drawTimeAsMilliSeconds = (long)value; }
+                get { return drawTimeAsTicks * 1000f / System.Diagnostics.Stopwatch.Frequency; }
+                set { drawTimeAsTicks = (long)value; }
             }
         }
 
