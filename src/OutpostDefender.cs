@@ -549,8 +549,8 @@ namespace OD_Online
         private void SetSessionProperties()
         {
             MyNetworkSessionProperties = new NetworkSessionProperties();
-            MyNetworkSessionProperties[0] = ((int)Program.MyGameType);
-            MyNetworkSessionProperties[1] = ((int)Program.MyNpcDifficultyLevel);
+            MyNetworkSessionProperties[(int)SessionProperties.GameType] = ((int)Program.MyGameType);
+            MyNetworkSessionProperties[(int)SessionProperties.DifficultyLevel] = ((int)Program.MyNpcDifficultyLevel);
         }
         private void CreateSession()
         {

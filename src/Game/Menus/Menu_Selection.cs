@@ -312,7 +312,7 @@ namespace OD_Online.Game.Menus
                         // first highlighted frame, unlike the other two game types.
                         if (Program.NumberMatches.Cooperative.Searched is false)
                         {
-                            MyNetworkSessionProperties[0] = (int)GameType.Cooperative;
+                            MyNetworkSessionProperties[(int)SessionProperties.GameType] = (int)GameType.Cooperative;
 
                             Program.NumberMatches.Cooperative.Total = matchesAvailable();
 
@@ -334,7 +334,7 @@ namespace OD_Online.Game.Menus
                         {
                             if (timeHighLighted > hoverTime)
                             {
-                                MyNetworkSessionProperties[0] = (int)GameType.FreeForAll;
+                                MyNetworkSessionProperties[(int)SessionProperties.GameType] = (int)GameType.FreeForAll;
 
                                 Program.NumberMatches.FreeForAll.Total = matchesAvailable();
 
@@ -355,7 +355,7 @@ namespace OD_Online.Game.Menus
                         {
                             if (timeHighLighted > hoverTime)
                             {
-                                MyNetworkSessionProperties[0] = (int)GameType.TeamDeathMatch;
+                                MyNetworkSessionProperties[(int)SessionProperties.GameType] = (int)GameType.TeamDeathMatch;
 
                                 Program.NumberMatches.TeamDeathMatch.Total = matchesAvailable();
 
@@ -381,9 +381,9 @@ namespace OD_Online.Game.Menus
                             {
                                 if (timeHighLighted > hoverTime)
                                 {
-                                    MyNetworkSessionProperties[0] = (int)Program.MyGameType;
+                                    MyNetworkSessionProperties[(int)SessionProperties.GameType] = (int)Program.MyGameType;
 
-                                    MyNetworkSessionProperties[1] = (int)NpcDifficultyLevel.Adept;
+                                    MyNetworkSessionProperties[(int)SessionProperties.DifficultyLevel] = (int)NpcDifficultyLevel.Adept;
 
                                     Program.NumberMatches.Cooperative.AdeptCount = matchesAvailable();
 
@@ -404,9 +404,9 @@ namespace OD_Online.Game.Menus
                             {
                                 if (timeHighLighted > hoverTime)
                                 {
-                                    MyNetworkSessionProperties[0] = (int)Program.MyGameType;
+                                    MyNetworkSessionProperties[(int)SessionProperties.GameType] = (int)Program.MyGameType;
 
-                                    MyNetworkSessionProperties[1] = (int)NpcDifficultyLevel.Adept;
+                                    MyNetworkSessionProperties[(int)SessionProperties.DifficultyLevel] = (int)NpcDifficultyLevel.Adept;
 
                                     Program.NumberMatches.FreeForAll.AdeptCount = matchesAvailable();
 
@@ -427,9 +427,9 @@ namespace OD_Online.Game.Menus
                             {
                                 if (timeHighLighted > hoverTime)
                                 {
-                                    MyNetworkSessionProperties[0] = (int)Program.MyGameType;
+                                    MyNetworkSessionProperties[(int)SessionProperties.GameType] = (int)Program.MyGameType;
 
-                                    MyNetworkSessionProperties[1] = (int)NpcDifficultyLevel.Adept;
+                                    MyNetworkSessionProperties[(int)SessionProperties.DifficultyLevel] = (int)NpcDifficultyLevel.Adept;
 
                                     Program.NumberMatches.TeamDeathMatch.AdeptCount = matchesAvailable();
 
@@ -453,9 +453,9 @@ namespace OD_Online.Game.Menus
                             {
                                 if (timeHighLighted > hoverTime)
                                 {
-                                    MyNetworkSessionProperties[0] = (int)Program.MyGameType;
+                                    MyNetworkSessionProperties[(int)SessionProperties.GameType] = (int)Program.MyGameType;
 
-                                    MyNetworkSessionProperties[1] = (int)NpcDifficultyLevel.Elite;
+                                    MyNetworkSessionProperties[(int)SessionProperties.DifficultyLevel] = (int)NpcDifficultyLevel.Elite;
 
                                     Program.NumberMatches.Cooperative.EliteCount = matchesAvailable();
 
@@ -476,9 +476,9 @@ namespace OD_Online.Game.Menus
                             {
                                 if (timeHighLighted > hoverTime)
                                 {
-                                    MyNetworkSessionProperties[0] = (int)Program.MyGameType;
+                                    MyNetworkSessionProperties[(int)SessionProperties.GameType] = (int)Program.MyGameType;
 
-                                    MyNetworkSessionProperties[1] = (int)NpcDifficultyLevel.Elite;
+                                    MyNetworkSessionProperties[(int)SessionProperties.DifficultyLevel] = (int)NpcDifficultyLevel.Elite;
 
                                     Program.NumberMatches.FreeForAll.EliteCount = matchesAvailable();
 
@@ -499,9 +499,9 @@ namespace OD_Online.Game.Menus
                             {
                                 if (timeHighLighted > hoverTime)
                                 {
-                                    MyNetworkSessionProperties[0] = (int)Program.MyGameType;
+                                    MyNetworkSessionProperties[(int)SessionProperties.GameType] = (int)Program.MyGameType;
 
-                                    MyNetworkSessionProperties[1] = (int)NpcDifficultyLevel.Elite;
+                                    MyNetworkSessionProperties[(int)SessionProperties.DifficultyLevel] = (int)NpcDifficultyLevel.Elite;
 
                                     Program.NumberMatches.TeamDeathMatch.EliteCount = matchesAvailable();
 
@@ -525,9 +525,9 @@ namespace OD_Online.Game.Menus
                             {
                                 if (timeHighLighted > hoverTime)
                                 {
-                                    MyNetworkSessionProperties[0] = (int)Program.MyGameType;
+                                    MyNetworkSessionProperties[(int)SessionProperties.GameType] = (int)Program.MyGameType;
 
-                                    MyNetworkSessionProperties[1] = (int)NpcDifficultyLevel.Experienced;
+                                    MyNetworkSessionProperties[(int)SessionProperties.DifficultyLevel] = (int)NpcDifficultyLevel.Experienced;
 
                                     Program.NumberMatches.Cooperative.ExperiencedCount = matchesAvailable();
 
@@ -548,9 +548,9 @@ namespace OD_Online.Game.Menus
                             {
                                 if (timeHighLighted > hoverTime)
                                 {
-                                    MyNetworkSessionProperties[0] = (int)Program.MyGameType;
+                                    MyNetworkSessionProperties[(int)SessionProperties.GameType] = (int)Program.MyGameType;
 
-                                    MyNetworkSessionProperties[1] = (int)NpcDifficultyLevel.Experienced;
+                                    MyNetworkSessionProperties[(int)SessionProperties.DifficultyLevel] = (int)NpcDifficultyLevel.Experienced;
 
                                     Program.NumberMatches.FreeForAll.ExperiencedCount = matchesAvailable();
 
@@ -571,9 +571,9 @@ namespace OD_Online.Game.Menus
                             {
                                 if (timeHighLighted > hoverTime)
                                 {
-                                    MyNetworkSessionProperties[0] = (int)Program.MyGameType;
+                                    MyNetworkSessionProperties[(int)SessionProperties.GameType] = (int)Program.MyGameType;
 
-                                    MyNetworkSessionProperties[1] = (int)NpcDifficultyLevel.Experienced;
+                                    MyNetworkSessionProperties[(int)SessionProperties.DifficultyLevel] = (int)NpcDifficultyLevel.Experienced;
 
                                     Program.NumberMatches.TeamDeathMatch.ExperiencedCount = matchesAvailable();
 
@@ -599,9 +599,9 @@ namespace OD_Online.Game.Menus
                                 // searches on the first highlighted frame.
                                 if (timeHighLighted > 0)
                                 {
-                                    MyNetworkSessionProperties[0] = (int)Program.MyGameType;
+                                    MyNetworkSessionProperties[(int)SessionProperties.GameType] = (int)Program.MyGameType;
 
-                                    MyNetworkSessionProperties[1] = (int)NpcDifficultyLevel.NewRecruit;
+                                    MyNetworkSessionProperties[(int)SessionProperties.DifficultyLevel] = (int)NpcDifficultyLevel.NewRecruit;
 
                                     Program.NumberMatches.Cooperative.NewRecruitCount = matchesAvailable();
 
@@ -622,9 +622,9 @@ namespace OD_Online.Game.Menus
                             {
                                 if (timeHighLighted > 0)
                                 {
-                                    MyNetworkSessionProperties[0] = (int)Program.MyGameType;
+                                    MyNetworkSessionProperties[(int)SessionProperties.GameType] = (int)Program.MyGameType;
 
-                                    MyNetworkSessionProperties[1] = (int)NpcDifficultyLevel.NewRecruit;
+                                    MyNetworkSessionProperties[(int)SessionProperties.DifficultyLevel] = (int)NpcDifficultyLevel.NewRecruit;
 
                                     Program.NumberMatches.FreeForAll.NewRecruitCount = matchesAvailable();
 
@@ -645,9 +645,9 @@ namespace OD_Online.Game.Menus
                             {
                                 if (timeHighLighted > 0)
                                 {
-                                    MyNetworkSessionProperties[0] = (int)Program.MyGameType;
+                                    MyNetworkSessionProperties[(int)SessionProperties.GameType] = (int)Program.MyGameType;
 
-                                    MyNetworkSessionProperties[1] = (int)NpcDifficultyLevel.NewRecruit;
+                                    MyNetworkSessionProperties[(int)SessionProperties.DifficultyLevel] = (int)NpcDifficultyLevel.NewRecruit;
 
                                     Program.NumberMatches.TeamDeathMatch.NewRecruitCount = matchesAvailable();
 
@@ -671,9 +671,9 @@ namespace OD_Online.Game.Menus
                             {
                                 if (timeHighLighted > hoverTime)
                                 {
-                                    MyNetworkSessionProperties[0] = (int)Program.MyGameType;
+                                    MyNetworkSessionProperties[(int)SessionProperties.GameType] = (int)Program.MyGameType;
 
-                                    MyNetworkSessionProperties[1] = (int)NpcDifficultyLevel.Rookie;
+                                    MyNetworkSessionProperties[(int)SessionProperties.DifficultyLevel] = (int)NpcDifficultyLevel.Rookie;
 
                                     Program.NumberMatches.Cooperative.RookieCount = matchesAvailable();
 
@@ -694,9 +694,9 @@ namespace OD_Online.Game.Menus
                             {
                                 if (timeHighLighted > hoverTime)
                                 {
-                                    MyNetworkSessionProperties[0] = (int)Program.MyGameType;
+                                    MyNetworkSessionProperties[(int)SessionProperties.GameType] = (int)Program.MyGameType;
 
-                                    MyNetworkSessionProperties[1] = (int)NpcDifficultyLevel.Rookie;
+                                    MyNetworkSessionProperties[(int)SessionProperties.DifficultyLevel] = (int)NpcDifficultyLevel.Rookie;
 
                                     Program.NumberMatches.FreeForAll.RookieCount = matchesAvailable();
 
@@ -717,9 +717,9 @@ namespace OD_Online.Game.Menus
                             {
                                 if (timeHighLighted > hoverTime)
                                 {
-                                    MyNetworkSessionProperties[0] = (int)Program.MyGameType;
+                                    MyNetworkSessionProperties[(int)SessionProperties.GameType] = (int)Program.MyGameType;
 
-                                    MyNetworkSessionProperties[1] = (int)NpcDifficultyLevel.Rookie;
+                                    MyNetworkSessionProperties[(int)SessionProperties.DifficultyLevel] = (int)NpcDifficultyLevel.Rookie;
 
                                     Program.NumberMatches.TeamDeathMatch.RookieCount = matchesAvailable();
 
@@ -743,9 +743,9 @@ namespace OD_Online.Game.Menus
                             {
                                 if (timeHighLighted > hoverTime)
                                 {
-                                    MyNetworkSessionProperties[0] = (int)Program.MyGameType;
+                                    MyNetworkSessionProperties[(int)SessionProperties.GameType] = (int)Program.MyGameType;
 
-                                    MyNetworkSessionProperties[1] = (int)NpcDifficultyLevel.Valiant;
+                                    MyNetworkSessionProperties[(int)SessionProperties.DifficultyLevel] = (int)NpcDifficultyLevel.Valiant;
 
                                     Program.NumberMatches.Cooperative.ValiantCount = matchesAvailable();
 
@@ -766,9 +766,9 @@ namespace OD_Online.Game.Menus
                             {
                                 if (timeHighLighted > hoverTime)
                                 {
-                                    MyNetworkSessionProperties[0] = (int)Program.MyGameType;
+                                    MyNetworkSessionProperties[(int)SessionProperties.GameType] = (int)Program.MyGameType;
 
-                                    MyNetworkSessionProperties[1] = (int)NpcDifficultyLevel.Valiant;
+                                    MyNetworkSessionProperties[(int)SessionProperties.DifficultyLevel] = (int)NpcDifficultyLevel.Valiant;
 
                                     Program.NumberMatches.FreeForAll.ValiantCount = matchesAvailable();
 
@@ -789,9 +789,9 @@ namespace OD_Online.Game.Menus
                             {
                                 if (timeHighLighted > hoverTime)
                                 {
-                                    MyNetworkSessionProperties[0] = (int)Program.MyGameType;
+                                    MyNetworkSessionProperties[(int)SessionProperties.GameType] = (int)Program.MyGameType;
 
-                                    MyNetworkSessionProperties[1] = (int)NpcDifficultyLevel.Valiant;
+                                    MyNetworkSessionProperties[(int)SessionProperties.DifficultyLevel] = (int)NpcDifficultyLevel.Valiant;
 
                                     Program.NumberMatches.TeamDeathMatch.ValiantCount = matchesAvailable();
 
