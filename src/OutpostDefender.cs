@@ -445,7 +445,7 @@ namespace OD_Online
         }
         private void session_GamerJoined(object sender, GamerJoinedEventArgs e)
         {
-            ((Gamer)e.Gamer).Tag = new Game_Player(MyNetworkSession, e.Gamer);
+            e.Gamer.Tag = new Game_Player(MyNetworkSession, e.Gamer);
 
             Program.MyGamePlayerCollection = new List<Game_Player>();
             if (!Program.GameCompleted)
@@ -614,9 +614,8 @@ namespace OD_Online
             {
                 MyNetworkSession = NetworkSession.Join(AvailableSession);
             }
-            catch (NetworkException n)
+            catch (NetworkException)
             {
-                String e = n.Message;
                 Program.MyGameState = GameState.InitializeMainMenu;
             }
             if (MyNetworkSession != null)
@@ -690,15 +689,11 @@ namespace OD_Online
                     return;
                 }
 
-                String name = MySignedInGamer.DisplayName;
-                GameDefaults gameDefaults = MySignedInGamer.GameDefaults;
                 isGuest = MySignedInGamer.IsGuest;
                 isSignedInToLive = MySignedInGamer.IsSignedInToLive;
 
                 GamerPrivileges privileges = MySignedInGamer.Privileges;
                 allowCommunication = privileges.AllowCommunication;
-
-                GamerPresence presence = MySignedInGamer.Presence;
             }
         }
         private Game_Player FindGamePlayerByID(int  id)
@@ -1101,11 +1096,6 @@ namespace OD_Online
                                 remainingScore -= (currentDigit * Program.HundredKDivisors[j]);
                             }
 
-                            int gamerTagLeft = 770 * ScreenWidth / 1000;
-                            int gamerTagTop = 10 * ScreenHeight / 1000;
-                            int gamerTagWidth = 200 * ScreenWidth / 1000;
-                            int gamerTagHeight = 30 * ScreenHeight / 1000;
-
                             player.MyGamerTag.Left = 770;
                             player.MyGamerTag.Top = 110 + i * 60;
                             player.MyGamerTag.Draw();
@@ -1238,11 +1228,6 @@ namespace OD_Online
                                 MySpriteBatch.Draw(Program.Textures.AlphaNumeric.Digits[currentDigit], new Rectangle(raLeft + (digitWidth * j), digitTop, digitWidth, digitHeight), Color.Bisque);
                                 remainingScore -= (currentDigit * Program.HundredKDivisors[j]);
                             }
-
-                            int gamerTagLeft = 770 * ScreenWidth / 1000;
-                            int gamerTagTop = 10 * ScreenHeight / 1000;
-                            int gamerTagWidth = 200 * ScreenWidth / 1000;
-                            int gamerTagHeight = 30 * ScreenHeight / 1000;
 
                             player.MyGamerTag.Left = 770;
                             player.MyGamerTag.Top = 110 + i * 60;
@@ -1901,11 +1886,6 @@ namespace OD_Online
         void DrawGamerReadyStatus()
         {
             int statusLeft = 5 * ScreenWidth / 100;
-            int statusTop = 40 * ScreenHeight / 100;
-            int statusHeight = 40 * ScreenHeight / 1000;
-            int statusTopSpacing = 005 * ScreenHeight / 1000;
-            int statusWidth = 20 * ScreenWidth / 100;
-            int statusLeftSpacing = 2 * ScreenWidth / 1000;
             int gTagWidth = 10 * ScreenWidth / 100;
 
             MySpriteBatch.Begin();
@@ -1923,7 +1903,6 @@ namespace OD_Online
                 raWidth = 20 * ScreenWidth / 100; // picture width
                 raHeight = 30 * ScreenHeight / 1000; // picture height
                 raTop += 10 * ScreenHeight / 1000;
-                statusLeftSpacing = 20 * ScreenWidth / 1000;
                 if (gPlayer.MyGamerTag == null)
                 {
                     gPlayer.MyGamerTag = new AlphaNumeric(gamer.Gamertag, GraphicsDevice);
