@@ -20,14 +20,6 @@ namespace Microsoft.Xna.Framework.GamerServices
         public GamerPrivilegeSetting AllowCommunication { get { return GamerPrivilegeSetting.Everyone; } }
     }
 
-    public class GamerPresence
-    {
-    }
-
-    public class GameDefaults
-    {
-    }
-
     public abstract class Gamer
     {
         static readonly SignedInGamerCollection signedInGamers = new SignedInGamerCollection();
@@ -41,8 +33,6 @@ namespace Microsoft.Xna.Framework.GamerServices
 
         public string Gamertag { get; private set; }
 
-        public string DisplayName { get { return Gamertag; } }
-
         public object Tag { get; set; }
 
         public bool IsDisposed { get; protected set; }
@@ -55,17 +45,11 @@ namespace Microsoft.Xna.Framework.GamerServices
         {
             PlayerIndex = playerIndex;
             Privileges = new GamerPrivileges();
-            Presence = new GamerPresence();
-            GameDefaults = new GameDefaults();
         }
 
         public PlayerIndex PlayerIndex { get; private set; }
 
         public GamerPrivileges Privileges { get; private set; }
-
-        public GamerPresence Presence { get; private set; }
-
-        public GameDefaults GameDefaults { get; private set; }
 
         // A local profile: not a guest, and not signed in to an online service.
         public bool IsGuest { get { return false; } }
