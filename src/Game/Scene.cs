@@ -1725,8 +1725,8 @@ namespace OD_Online.Game
 
             // Pixels per world unit. For example, a 115-pixel-wide base over 8000 units gives
             // about 0.0144.
-            float RatioWidth = (float)(radarBaseWidth) / (float)(radarRadius);
-            float RatioHeight = (float)(radarBaseHeight) / (float)(radarRadius);
+            float RatioWidth = radarBaseWidth / radarRadius;
+            float RatioHeight = radarBaseHeight / radarRadius;
 
             int dotWidth = 4 * game.ScreenWidth / 1000;
             int dotHeight = 7 * game.ScreenHeight / 1000;
@@ -1815,8 +1815,8 @@ namespace OD_Online.Game
                         int x = (int)(leftTop.X + radarCenter.X);
                         int y = (int)(leftTop.Y + radarCenter.Y);
                         
-                        int xPos = (int)(x - dotWidth/2);
-                        int yPos = (int)(y - dotHeight/2);
+                        int xPos = x - dotWidth/2;
+                        int yPos = y - dotHeight/2;
                         
                         raDot = new Rectangle(xPos, yPos, dotWidth, dotHeight);
                         game.MySpriteBatch.Draw(Program.Textures.Radar.txDot, raDot, Color.Yellow);
@@ -1845,8 +1845,8 @@ namespace OD_Online.Game
                             int x = (int)(leftTop.X + radarCenter.X);
                             int y = (int)(leftTop.Y + radarCenter.Y);
                         
-                            int xPos = (int)(x - dotWidth/2);
-                            int yPos = (int)(y - dotHeight/2);
+                            int xPos = x - dotWidth/2;
+                            int yPos = y - dotHeight/2;
                         
                             raDot = new Rectangle(xPos, yPos, dotWidth * 2, dotHeight * 2);
                             game.MySpriteBatch.Draw(Program.Textures.Radar.txTriangle, raDot, Color.Yellow);
@@ -1886,13 +1886,12 @@ namespace OD_Online.Game
                 remainingScore = 99999;
             }
 
-            int sd = remainingScore;
             colIdx = 0;
-            if (sd < 600)
+            if (remainingScore < 600)
             {
                 PrintColor = CautiousHeight;
             }
-            if (sd < 200)
+            if (remainingScore < 200)
             {
                 PrintColor = DangerouslyLow;
             }
@@ -2049,9 +2048,7 @@ namespace OD_Online.Game
         {
             // With culling off, triangles are drawn whichever way they face, so geometry seen from
             // its inside still renders. The shared built-in state is set, not a new one each frame.
-            RasterizerState rs = RasterizerState.CullNone;
-            
-            Program.MyOutpostDefender.GraphicsDevice.RasterizerState = rs;
+            Program.MyOutpostDefender.GraphicsDevice.RasterizerState = RasterizerState.CullNone;
 
             Program.MyOutpostDefender.GraphicsDevice.BlendState = BlendState.AlphaBlend;
             // The default depth state is needed so the players, pieces, zones and NPCs hide one
