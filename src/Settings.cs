@@ -1,7 +1,7 @@
 namespace OD_Online
 {
     /// <summary>
-    /// The TeamZero value defines the Team A Index.  It is used to index enumerations and arrays.
+    /// The Team value defines the Team A Index.  It is used to index enumerations and arrays.
     /// </summary>
     public enum Team { ATeam, BTeam, Length }
 
@@ -17,14 +17,14 @@ namespace OD_Online
     #region NPCS
 
     /// <summary>
-    /// The NpcZeroDifficulty value defines the None Index.  It is used to index enumerations and arrays.
+    /// The NpcDifficultyLevel value defines the None Index.  It is used to index enumerations and arrays.
     /// </summary>
     public enum NpcDifficultyLevel { None, NewRecruit, Rookie, Experienced, Adept, Elite, Valiant }
     
     #region MISSILES
 
     /// <summary>
-    /// The MistStateDormant value defines the Dormant Index.  It is used to index enumerations and arrays.
+    /// The MissileState value defines the Dormant Index.  It is used to index enumerations and arrays.
     /// </summary>
     public enum MissileState { Dormant, Arming, Targeting, ClearingBarrel, Hunting, Exploding, Expired }
 
@@ -35,7 +35,7 @@ namespace OD_Online
     #region MAIN GAME LOOP
 
     /// <summary>
-    /// The MissionFailure value defines the None Index.  It is used to index enumerations and arrays.
+    /// The MissionFailureType value defines the None Index.  It is used to index enumerations and arrays.
     /// </summary>
     public enum MissionFailureType { None, DeathByCollision, FuelDepleted, DefeatByAlien, DefeatByRival, OutOfBounds }
 
