@@ -46,7 +46,7 @@ namespace OD_Online
             get { return remoteGamePlayerExpired; }
             set { remoteGamePlayerExpired = value; }
         }
-        private static Microsoft.Xna.Framework.PlayerIndex activePlayerIndex = 0;
+        private static Microsoft.Xna.Framework.PlayerIndex activePlayerIndex = Microsoft.Xna.Framework.PlayerIndex.One;
         public static Microsoft.Xna.Framework.PlayerIndex ActivePlayerIndex
         {
             get { return activePlayerIndex; }
