@@ -173,11 +173,7 @@ namespace OD_Online.Game.Menus
         {
             get
             {
-                int my = raTextOriginal.Left;
-
-                int myRight = Program.MyOutpostDefender.ScreenWidth;
-
-                return my;
+                return raTextOriginal.Left;
             }
         }
 
@@ -185,9 +181,7 @@ namespace OD_Online.Game.Menus
         {
             get
             {
-                int my = raTextOriginal.Top - 5 * Program.MyOutpostDefender.ScreenHeight / 1000;
-
-                return my;
+                return raTextOriginal.Top - 5 * Program.MyOutpostDefender.ScreenHeight / 1000;
             }
         }
 
@@ -830,7 +824,7 @@ namespace OD_Online.Game.Menus
 
                         raTop = topHighLighted;
 
-                        raWidth = (int)((float)widthHighLighted * remainingSize);
+                        raWidth = (int)(widthHighLighted * remainingSize);
 
                         raHeight = heightHighLighted;
 
