@@ -1852,7 +1852,7 @@ namespace OD_Online
         void InitializeGameLobby()
         {
             DrawSplash(Program.Textures.Menus.Lobby.txSplash);
-            // setting selection states for naviagating the isReady button and select different Difficulty Level
+            // setting selection states for navigating the isReady button and select different Difficulty Level
             Program.Sounds.PlaySong(Program.Sounds.Quantum.Entry);
             MyGameLobbySelectionManager = new Menu_Selection_Manager(MySpriteBatch);
             MyGameLobbySelectionManager.MyMenuSelections.Add(

@@ -218,7 +218,7 @@ namespace OD_Online
             // Set initial game state
             MyGameState = GameState.LoadContent;
 
-            // Loop intil game exits!
+            // Loop until game exits!
             MyOutpostDefender.Run();
         }
 
