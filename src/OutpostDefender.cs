@@ -37,7 +37,7 @@ namespace OD_Online
         readonly GamePadState[] MyLastGamePadStates = new GamePadState[4];
         bool gameFound = false;
         bool isGuest;
-        bool hasProfile;
+        bool isSignedInToLive;
         GamerPrivilegeSetting allowCommunication;        
 
         SignedInGamer signedInGamer1;
@@ -445,7 +445,7 @@ namespace OD_Online
         }
         private void session_GamerJoined(object sender, GamerJoinedEventArgs e)
         {
-            ((Gamer)e.Gamer).Tag = new Game_Player(MyNetworkSession, e.Gamer);
+            e.Gamer.Tag = new Game_Player(MyNetworkSession, e.Gamer);
 
             Program.MyGamePlayerCollection = new List<Game_Player>();
             if (!Program.GameCompleted)
@@ -549,8 +549,8 @@ namespace OD_Online
         private void SetSessionProperties()
         {
             MyNetworkSessionProperties = new NetworkSessionProperties();
-            MyNetworkSessionProperties[0] = ((int)Program.MyGameType);
-            MyNetworkSessionProperties[1] = ((int)Program.MyNpcDifficultyLevel);
+            MyNetworkSessionProperties[(int)SessionProperties.GameType] = ((int)Program.MyGameType);
+            MyNetworkSessionProperties[(int)SessionProperties.DifficultyLevel] = ((int)Program.MyNpcDifficultyLevel);
         }
         private void CreateSession()
         {
@@ -614,9 +614,8 @@ namespace OD_Online
             {
                 MyNetworkSession = NetworkSession.Join(AvailableSession);
             }
-            catch (NetworkException n)
+            catch (NetworkException)
             {
-                String e = n.Message;
                 Program.MyGameState = GameState.InitializeMainMenu;
             }
             if (MyNetworkSession != null)
@@ -690,15 +689,11 @@ namespace OD_Online
                     return;
                 }
 
-                String name = MySignedInGamer.DisplayName;
-                GameDefaults gameDefaults = MySignedInGamer.GameDefaults;
                 isGuest = MySignedInGamer.IsGuest;
-                hasProfile = MySignedInGamer.IsSignedInToLive;
+                isSignedInToLive = MySignedInGamer.IsSignedInToLive;
 
                 GamerPrivileges privileges = MySignedInGamer.Privileges;
                 allowCommunication = privileges.AllowCommunication;
-
-                GamerPresence presence = MySignedInGamer.Presence;
             }
         }
         private Game_Player FindGamePlayerByID(int  id)
@@ -1017,7 +1012,7 @@ namespace OD_Online
             }
             return false;
         }
-        public bool agpButtonPressed(Buttons button)
+        public bool ActiveGamePadButtonPressed(Buttons button)
         {
             if (Guide.IsVisible)
             {
@@ -1100,11 +1095,6 @@ namespace OD_Online
                                 MySpriteBatch.Draw(Program.Textures.AlphaNumeric.Digits[currentDigit], new Rectangle(raLeft + (digitWidth * j), digitTop, digitWidth, digitHeight), Color.Bisque);
                                 remainingScore -= (currentDigit * Program.HundredKDivisors[j]);
                             }
-
-                            int gamerTagLeft = 770 * ScreenWidth / 1000;
-                            int gamerTagTop = 10 * ScreenHeight / 1000;
-                            int gamerTagWidth = 200 * ScreenWidth / 1000;
-                            int gamerTagHeight = 30 * ScreenHeight / 1000;
 
                             player.MyGamerTag.Left = 770;
                             player.MyGamerTag.Top = 110 + i * 60;
@@ -1238,11 +1228,6 @@ namespace OD_Online
                                 MySpriteBatch.Draw(Program.Textures.AlphaNumeric.Digits[currentDigit], new Rectangle(raLeft + (digitWidth * j), digitTop, digitWidth, digitHeight), Color.Bisque);
                                 remainingScore -= (currentDigit * Program.HundredKDivisors[j]);
                             }
-
-                            int gamerTagLeft = 770 * ScreenWidth / 1000;
-                            int gamerTagTop = 10 * ScreenHeight / 1000;
-                            int gamerTagWidth = 200 * ScreenWidth / 1000;
-                            int gamerTagHeight = 30 * ScreenHeight / 1000;
 
                             player.MyGamerTag.Left = 770;
                             player.MyGamerTag.Top = 110 + i * 60;
@@ -1859,7 +1844,7 @@ namespace OD_Online
             }
             if (Program.MyGameState != GameState.SceneIOError)
             {
-                Program.MyScene = new Scene_V5();
+                Program.MyScene = new Scene();
                 sceneLoaded = true;
                 Program.MyGameState = GameState.DrawGameLobbySceneLoaded;
             }
@@ -1867,7 +1852,7 @@ namespace OD_Online
         void InitializeGameLobby()
         {
             DrawSplash(Program.Textures.Menus.Lobby.txSplash);
-            // setting selection states for naviagating the isReady button and select different Difficulty Level
+            // setting selection states for navigating the isReady button and select different Difficulty Level
             Program.Sounds.PlaySong(Program.Sounds.Quantum.Entry);
             MyGameLobbySelectionManager = new Menu_Selection_Manager(MySpriteBatch);
             MyGameLobbySelectionManager.MyMenuSelections.Add(
@@ -1901,11 +1886,6 @@ namespace OD_Online
         void DrawGamerReadyStatus()
         {
             int statusLeft = 5 * ScreenWidth / 100;
-            int statusTop = 40 * ScreenHeight / 100;
-            int statusHeight = 40 * ScreenHeight / 1000;
-            int statusTopSpacing = 005 * ScreenHeight / 1000;
-            int statusWidth = 20 * ScreenWidth / 100;
-            int statusLeftSpacing = 2 * ScreenWidth / 1000;
             int gTagWidth = 10 * ScreenWidth / 100;
 
             MySpriteBatch.Begin();
@@ -1923,7 +1903,6 @@ namespace OD_Online
                 raWidth = 20 * ScreenWidth / 100; // picture width
                 raHeight = 30 * ScreenHeight / 1000; // picture height
                 raTop += 10 * ScreenHeight / 1000;
-                statusLeftSpacing = 20 * ScreenWidth / 1000;
                 if (gPlayer.MyGamerTag == null)
                 {
                     gPlayer.MyGamerTag = new AlphaNumeric(gamer.Gamertag, GraphicsDevice);
@@ -2187,7 +2166,7 @@ namespace OD_Online
             }
             complimentDisplayTime--;
             MySpriteBatch.End();
-            if (agpButtonPressed(Buttons.Back))
+            if (ActiveGamePadButtonPressed(Buttons.Back))
             {
                 if (IsHost && (MyNetworkSession.SessionState == NetworkSessionState.Playing))
                 {
@@ -2197,15 +2176,15 @@ namespace OD_Online
                 MyNetworkSession = null;
                 Program.MyGameState = GameState.InitializeMainMenu;
             }
-            if (agpButtonPressed(Buttons.Y))
+            if (ActiveGamePadButtonPressed(Buttons.Y))
             {
                 AllowJoin = !AllowJoin;
             }
-            if (agpButtonPressed(Buttons.A))
+            if (ActiveGamePadButtonPressed(Buttons.A))
             {
                 showHelp = !showHelp;
             }
-            if (agpButtonPressed(Buttons.DPadLeft) && (insultDisplayTime < 0) && (complimentDisplayTime < 0))
+            if (ActiveGamePadButtonPressed(Buttons.DPadLeft) && (insultDisplayTime < 0) && (complimentDisplayTime < 0))
             {
                 insultIdx++;
                 if (insultIdx >= Program.Textures.Insults.Count)
@@ -2214,7 +2193,7 @@ namespace OD_Online
                 }
                 insultNumber = (short)insultIdx;
             }
-            if (agpButtonPressed(Buttons.DPadRight) && (complimentDisplayTime < 0) && (insultDisplayTime < 0))
+            if (ActiveGamePadButtonPressed(Buttons.DPadRight) && (complimentDisplayTime < 0) && (insultDisplayTime < 0))
             {
                 complimentIdx++;
                 if (complimentIdx >= Program.Textures.Compliments.Count)

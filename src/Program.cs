@@ -11,7 +11,7 @@ namespace OD_Online
         public static NpcDifficultyLevel MyNpcDifficultyLevel { get; set; }
         public static GameType MyGameType { get; set; }
         public static GameState MyGameState { get; set; }
-        public static Game.Scene_V5 MyScene { get; set; }
+        public static Game.Scene MyScene { get; set; }
         public static User.Game_Player MyLocalGamePlayer { get; set; }
         public static List<User.Game_Player> MyGamePlayerCollection { get; set; }
         private static bool gameComplete = false;
@@ -46,7 +46,7 @@ namespace OD_Online
             get { return remoteGamePlayerExpired; }
             set { remoteGamePlayerExpired = value; }
         }
-        private static Microsoft.Xna.Framework.PlayerIndex activePlayerIndex = 0;
+        private static Microsoft.Xna.Framework.PlayerIndex activePlayerIndex = Microsoft.Xna.Framework.PlayerIndex.One;
         public static Microsoft.Xna.Framework.PlayerIndex ActivePlayerIndex
         {
             get { return activePlayerIndex; }
@@ -218,7 +218,7 @@ namespace OD_Online
             // Set initial game state
             MyGameState = GameState.LoadContent;
 
-            // Loop intil game exits!
+            // Loop until game exits!
             MyOutpostDefender.Run();
         }
 
@@ -241,7 +241,7 @@ namespace OD_Online
 
 
             private static bool stopWatchEnabled;
-            private static long drawTimeAsMilliSeconds;
+            private static long drawTimeAsTicks;
             private static long updateTimeAsTicks;
 
             #endregion
@@ -253,15 +253,15 @@ namespace OD_Online
                 set { stopWatchEnabled = value; }
             }
             /// <summary>
-            /// The stored value is a raw Stopwatch tick count despite the field's name. The getter
+            /// The stored value is a raw Stopwatch tick count. The getter
             /// converts it to milliseconds using Stopwatch.Frequency, so the setter expects ticks,
             /// not milliseconds. For example, 30000 ticks at a frequency of 3,000,000 reads back as
             /// 10 ms. The fractional part of anything assigned is dropped by the cast to long.
             /// </summary>
             public static float DrawTimeAsMilliSeconds
             {
-                get { return drawTimeAsMilliSeconds * 1000f / System.Diagnostics.Stopwatch.Frequency; }
-                set { drawTimeAsMilliSeconds = (long)value; }
+                get { return drawTimeAsTicks * 1000f / System.Diagnostics.Stopwatch.Frequency; }
+                set { drawTimeAsTicks = (long)value; }
             }
             /// <summary>
             /// Same rule as DrawTimeAsMilliSeconds: assign elapsed ticks and read milliseconds
@@ -281,7 +281,7 @@ namespace OD_Online
 
 
             private static bool stopWatchEnabled;
-            private static long drawTimeAsMilliSeconds;
+            private static long drawTimeAsTicks;
 
             #endregion
 
@@ -296,8 +296,8 @@ namespace OD_Online
             /// </summary>
             public static float DrawTimeAsMilliSeconds
             {
-                get { return drawTimeAsMilliSeconds * 1000f / System.Diagnostics.Stopwatch.Frequency; }
-                set { drawTimeAsMilliSeconds = (long)value; }
+                get { return drawTimeAsTicks * 1000f / System.Diagnostics.Stopwatch.Frequency; }
+                set { drawTimeAsTicks = (long)value; }
             }
         }
 
