@@ -1,6 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Audio;
+using Microsoft.Xna.Framework.Graphics;
+using Microsoft.Xna.Framework.Input;
+using Microsoft.Xna.Framework.Media;
 
 namespace OD_Online
 {
@@ -46,8 +51,8 @@ namespace OD_Online
             get { return remoteGamePlayerExpired; }
             set { remoteGamePlayerExpired = value; }
         }
-        private static Microsoft.Xna.Framework.PlayerIndex activePlayerIndex = Microsoft.Xna.Framework.PlayerIndex.One;
-        public static Microsoft.Xna.Framework.PlayerIndex ActivePlayerIndex
+        private static PlayerIndex activePlayerIndex = PlayerIndex.One;
+        public static PlayerIndex ActivePlayerIndex
         {
             get { return activePlayerIndex; }
             set { activePlayerIndex = value; }
@@ -142,16 +147,16 @@ namespace OD_Online
         /// on z = +1, each set ordered a, b, c, d around its face. Any index list built on this
         /// array depends on that order.
         /// </summary>
-        public static Microsoft.Xna.Framework.Vector3[] CuboidRawVertexData = new Microsoft.Xna.Framework.Vector3[8]
+        public static Vector3[] CuboidRawVertexData = new Vector3[8]
         {
-            new Microsoft.Xna.Framework.Vector3(1, 1, -1), // a: 0
-            new Microsoft.Xna.Framework.Vector3(1,-1, -1), // b: 1
-            new Microsoft.Xna.Framework.Vector3(-1, -1, -1), // c: 2
-            new Microsoft.Xna.Framework.Vector3(-1,1,-1), // d: 3
-            new Microsoft.Xna.Framework.Vector3(1, 1, 1), // e: 4
-            new Microsoft.Xna.Framework.Vector3(1,-1, 1), // f: 5
-            new Microsoft.Xna.Framework.Vector3(-1, -1, 1), // g: 6
-            new Microsoft.Xna.Framework.Vector3(-1,1,1), // h: 7
+            new Vector3(1, 1, -1), // a: 0
+            new Vector3(1,-1, -1), // b: 1
+            new Vector3(-1, -1, -1), // c: 2
+            new Vector3(-1,1,-1), // d: 3
+            new Vector3(1, 1, 1), // e: 4
+            new Vector3(1,-1, 1), // f: 5
+            new Vector3(-1, -1, 1), // g: 6
+            new Vector3(-1,1,1), // h: 7
         };
 
         /// <summary>
@@ -392,27 +397,27 @@ namespace OD_Online
                 {
                     new ModelPositionParameters
                     (
-                        new Microsoft.Xna.Framework.Vector3(-3000, 1400, -3000), // position
-                        new Microsoft.Xna.Framework.Vector3(0.164f, -2.93f, -1.57f), // orientation
-                        new Microsoft.Xna.Framework.Vector3(20) // scale
+                        new Vector3(-3000, 1400, -3000), // position
+                        new Vector3(0.164f, -2.93f, -1.57f), // orientation
+                        new Vector3(20) // scale
                     ),
                     new ModelPositionParameters
                     (
-                        new Microsoft.Xna.Framework.Vector3(-500, 2600, -1500), // position
-                        new Microsoft.Xna.Framework.Vector3(0.164f, -2.93f, -1.57f), // orientation
-                        new Microsoft.Xna.Framework.Vector3(20) // scale
+                        new Vector3(-500, 2600, -1500), // position
+                        new Vector3(0.164f, -2.93f, -1.57f), // orientation
+                        new Vector3(20) // scale
                     ),
                     new ModelPositionParameters
                     (
-                        new Microsoft.Xna.Framework.Vector3(1500, 1400, 1500), // position
-                        new Microsoft.Xna.Framework.Vector3(0.164f, -2.93f, -1.57f), // orientation
-                        new Microsoft.Xna.Framework.Vector3(20) // scale
+                        new Vector3(1500, 1400, 1500), // position
+                        new Vector3(0.164f, -2.93f, -1.57f), // orientation
+                        new Vector3(20) // scale
                     ),
                     new ModelPositionParameters
                     (
-                        new Microsoft.Xna.Framework.Vector3(6000, 1400, 6000), // position
-                        new Microsoft.Xna.Framework.Vector3(0.164f, -2.93f, -1.57f), // orientation
-                        new Microsoft.Xna.Framework.Vector3(20) // scale
+                        new Vector3(6000, 1400, 6000), // position
+                        new Vector3(0.164f, -2.93f, -1.57f), // orientation
+                        new Vector3(20) // scale
                     ),
                 };
 
@@ -1189,13 +1194,13 @@ namespace OD_Online
 
         public class Sounds
         {
-            public static Microsoft.Xna.Framework.Audio.SoundEffect HumanMissileLaunch;
-            public static Microsoft.Xna.Framework.Audio.SoundEffect HumanMissileExplosion;
-            public static Microsoft.Xna.Framework.Audio.SoundEffect AlienMissileLaunch;
-            public static Microsoft.Xna.Framework.Audio.SoundEffect AlienMissileExplosion;
-            public static Microsoft.Xna.Framework.Audio.SoundEffect AlienMissileBeep;
-            public static Microsoft.Xna.Framework.Audio.SoundEffect LaserBeamFiring;
-            public static Microsoft.Xna.Framework.Audio.SoundEffect TrackingMissileActive;
+            public static SoundEffect HumanMissileLaunch;
+            public static SoundEffect HumanMissileExplosion;
+            public static SoundEffect AlienMissileLaunch;
+            public static SoundEffect AlienMissileExplosion;
+            public static SoundEffect AlienMissileBeep;
+            public static SoundEffect LaserBeamFiring;
+            public static SoundEffect TrackingMissileActive;
 
             public class Quantum
             {
@@ -1206,7 +1211,7 @@ namespace OD_Online
                     set { loaded = value; }
                 }
 
-                public static Microsoft.Xna.Framework.Media.Song Entry;
+                public static Song Entry;
 
                 /// <summary>
                 /// Loads the song through the game's content manager, so MyOutpostDefender must
@@ -1214,7 +1219,7 @@ namespace OD_Online
                 /// </summary>
                 public static void Load()
                 {
-                    Entry = Program.MyOutpostDefender.Content.Load<Microsoft.Xna.Framework.Media.Song>("Sounds/Quantum");
+                    Entry = Program.MyOutpostDefender.Content.Load<Song>("Sounds/Quantum");
                     loaded = true;
                 }
             }
@@ -1227,16 +1232,16 @@ namespace OD_Online
                     set { loaded = value; }
                 }
 
-                public static Microsoft.Xna.Framework.Media.Song Entry;
+                public static Song Entry;
 
                 public static void Load()
                 {
-                    Entry = Program.MyOutpostDefender.Content.Load<Microsoft.Xna.Framework.Media.Song>("Sounds/Synthanasia");
+                    Entry = Program.MyOutpostDefender.Content.Load<Song>("Sounds/Synthanasia");
                     loaded = true;
                 }
             }
 
-            public static Microsoft.Xna.Framework.Media.Song CurrentSong;
+            public static Song CurrentSong;
             static bool mediaPlayerPlaying = false;
             public static bool PlaySoundEffects = true;
             /// <summary>
@@ -1245,7 +1250,7 @@ namespace OD_Online
             /// it. With music switched off, the player is stopped and CurrentSong is left as it
             /// was, so turning music back on and passing the same song plays it again.
             /// </summary>
-            public static void PlaySong(Microsoft.Xna.Framework.Media.Song song)
+            public static void PlaySong(Song song)
             {
                 if (OptionStates.PlayMusic.MyState)
                 {
@@ -1269,7 +1274,7 @@ namespace OD_Online
                         // again from the start.
                         if (song != null)
                         {
-                            Microsoft.Xna.Framework.Media.MediaPlayer.Play(song);
+                            MediaPlayer.Play(song);
                             mediaPlayerPlaying = true;
                         }
                     }
@@ -1277,7 +1282,7 @@ namespace OD_Online
                     {
                         if (!mediaPlayerPlaying)
                         {
-                            Microsoft.Xna.Framework.Media.MediaPlayer.Play(song);
+                            MediaPlayer.Play(song);
                             mediaPlayerPlaying = true;
                         }
                     }
@@ -1285,7 +1290,7 @@ namespace OD_Online
                 }
                 else
                 {
-                    Microsoft.Xna.Framework.Media.MediaPlayer.Stop();
+                    MediaPlayer.Stop();
                     mediaPlayerPlaying = false;
                 }
             }
@@ -1293,196 +1298,196 @@ namespace OD_Online
             /// Only the x component is set, 0.5. How each component is used depends on the code
             /// that reads this vector.
             /// </summary>
-            public static Microsoft.Xna.Framework.Vector3 AlienMissileSoundLevel = new Microsoft.Xna.Framework.Vector3(0.5f, 0, 0);
+            public static Vector3 AlienMissileSoundLevel = new Vector3(0.5f, 0, 0);
         }
 
         public class Textures
         {
-            public static List<Microsoft.Xna.Framework.Graphics.Texture2D> Insults { get; set; }
-            public static List<Microsoft.Xna.Framework.Graphics.Texture2D> Compliments { get; set; }
+            public static List<Texture2D> Insults { get; set; }
+            public static List<Texture2D> Compliments { get; set; }
 
             public class AlphaNumeric
             {
-                public static List<Microsoft.Xna.Framework.Graphics.Texture2D> Digits { get; set; }
-                public static Microsoft.Xna.Framework.Graphics.Texture2D Slash { get; set; }
-                public static List<Microsoft.Xna.Framework.Graphics.Texture2D> UpperCase { get; set; }
-                public static List<Microsoft.Xna.Framework.Graphics.Texture2D> LowerCase { get; set; }
-                public static List<Microsoft.Xna.Framework.Graphics.Texture2D> ItalicDigits { get; set; }
+                public static List<Texture2D> Digits { get; set; }
+                public static Texture2D Slash { get; set; }
+                public static List<Texture2D> UpperCase { get; set; }
+                public static List<Texture2D> LowerCase { get; set; }
+                public static List<Texture2D> ItalicDigits { get; set; }
             }
             public class ExperienceLevel
             {
-                public static Microsoft.Xna.Framework.Graphics.Texture2D txAdept { get; set; }
-                public static Microsoft.Xna.Framework.Graphics.Texture2D txElite { get; set; }
-                public static Microsoft.Xna.Framework.Graphics.Texture2D txExperienced { get; set; }
-                public static Microsoft.Xna.Framework.Graphics.Texture2D txNewRecruit { get; set; }
-                public static Microsoft.Xna.Framework.Graphics.Texture2D txRookie { get; set; }
-                public static Microsoft.Xna.Framework.Graphics.Texture2D txValiant { get; set; }
+                public static Texture2D txAdept { get; set; }
+                public static Texture2D txElite { get; set; }
+                public static Texture2D txExperienced { get; set; }
+                public static Texture2D txNewRecruit { get; set; }
+                public static Texture2D txRookie { get; set; }
+                public static Texture2D txValiant { get; set; }
             }
 
             public class GameStatus
             {
-                public static Microsoft.Xna.Framework.Graphics.Texture2D txCloseMatch { get; set; }
-                public static Microsoft.Xna.Framework.Graphics.Texture2D txOpenMatch { get; set; }
-                public static Microsoft.Xna.Framework.Graphics.Texture2D txShowHelp { get; set; }
-                public static Microsoft.Xna.Framework.Graphics.Texture2D txHideHelp { get; set; }
-                public static Microsoft.Xna.Framework.Graphics.Texture2D txPressForBoostedSpeed { get; set; }
-                public static Microsoft.Xna.Framework.Graphics.Texture2D txReleaseForNormalSpeed { get; set; }
-                public static Microsoft.Xna.Framework.Graphics.Texture2D txCooperative { get; set; }
-                public static Microsoft.Xna.Framework.Graphics.Texture2D txFreeForAll { get; set; }
-                public static Microsoft.Xna.Framework.Graphics.Texture2D txTeamDeathMatch { get; set; }
+                public static Texture2D txCloseMatch { get; set; }
+                public static Texture2D txOpenMatch { get; set; }
+                public static Texture2D txShowHelp { get; set; }
+                public static Texture2D txHideHelp { get; set; }
+                public static Texture2D txPressForBoostedSpeed { get; set; }
+                public static Texture2D txReleaseForNormalSpeed { get; set; }
+                public static Texture2D txCooperative { get; set; }
+                public static Texture2D txFreeForAll { get; set; }
+                public static Texture2D txTeamDeathMatch { get; set; }
             }
 
             public class FuelGauge
             {
-                public static Microsoft.Xna.Framework.Graphics.Texture2D GaugeBase { get; set; }
-                public static Microsoft.Xna.Framework.Graphics.Texture2D GaugeCenter { get; set; }
-                public static Microsoft.Xna.Framework.Graphics.Texture2D GaugeNeedle { get; set; }
+                public static Texture2D GaugeBase { get; set; }
+                public static Texture2D GaugeCenter { get; set; }
+                public static Texture2D GaugeNeedle { get; set; }
             }
 
             public class Help
             {
-                public static Microsoft.Xna.Framework.Graphics.Texture2D txFullScreenHelp { get; set; }
+                public static Texture2D txFullScreenHelp { get; set; }
             }
 
             public class InstrumentPanel
             {
-                public static Microsoft.Xna.Framework.Graphics.Texture2D txBackPanel { get; set; }
-                public static Microsoft.Xna.Framework.Graphics.Texture2D txAltitudeGauge { get; set; }
-                public static Microsoft.Xna.Framework.Graphics.Texture2D txVelocityGauge { get; set; }
-                public static Microsoft.Xna.Framework.Graphics.Texture2D txLaserGaugeBase { get; set; }
-                public static Microsoft.Xna.Framework.Graphics.Texture2D txMissileGaugeBase { get; set; }
-                public static Microsoft.Xna.Framework.Graphics.Texture2D txRonaldRayGun { get; set; }
-                public static Microsoft.Xna.Framework.Graphics.Texture2D txRetroRocket { get; set; }
-                public static Microsoft.Xna.Framework.Graphics.Texture2D txRetroFuelPump { get; set; }
-                public static Microsoft.Xna.Framework.Graphics.Texture2D txLaserBar { get; set; }
-                public static Microsoft.Xna.Framework.Graphics.Texture2D txMissileBar { get; set; }
-                public static Microsoft.Xna.Framework.Graphics.Texture2D txGaugeMarkers { get; set; }
-                public static Microsoft.Xna.Framework.Graphics.Texture2D txLeftButton { get; set; }
-                public static Microsoft.Xna.Framework.Graphics.Texture2D txRightButton { get; set; }
-                public static Microsoft.Xna.Framework.Graphics.Texture2D txConsoleSide { get; set; }
-                public static Microsoft.Xna.Framework.Graphics.Texture2D txLeftTrigger { get; set; }
-                public static Microsoft.Xna.Framework.Graphics.Texture2D txRightTrigger { get; set; }
+                public static Texture2D txBackPanel { get; set; }
+                public static Texture2D txAltitudeGauge { get; set; }
+                public static Texture2D txVelocityGauge { get; set; }
+                public static Texture2D txLaserGaugeBase { get; set; }
+                public static Texture2D txMissileGaugeBase { get; set; }
+                public static Texture2D txRonaldRayGun { get; set; }
+                public static Texture2D txRetroRocket { get; set; }
+                public static Texture2D txRetroFuelPump { get; set; }
+                public static Texture2D txLaserBar { get; set; }
+                public static Texture2D txMissileBar { get; set; }
+                public static Texture2D txGaugeMarkers { get; set; }
+                public static Texture2D txLeftButton { get; set; }
+                public static Texture2D txRightButton { get; set; }
+                public static Texture2D txConsoleSide { get; set; }
+                public static Texture2D txLeftTrigger { get; set; }
+                public static Texture2D txRightTrigger { get; set; }
             }
 
             public class Menus
             {
-                public static Microsoft.Xna.Framework.Graphics.Texture2D txCenturionSplash { get; set; }
+                public static Texture2D txCenturionSplash { get; set; }
                 public class DifficultyLevel
                 {
-                    public static Microsoft.Xna.Framework.Graphics.Texture2D txNewRecruit { get; set; }
-                    public static Microsoft.Xna.Framework.Graphics.Texture2D txRookie { get; set; }
-                    public static Microsoft.Xna.Framework.Graphics.Texture2D txExperienced { get; set; }
-                    public static Microsoft.Xna.Framework.Graphics.Texture2D txNone { get; set; }
-                    public static Microsoft.Xna.Framework.Graphics.Texture2D txAdept { get; set; }
-                    public static Microsoft.Xna.Framework.Graphics.Texture2D txElite { get; set; }
-                    public static Microsoft.Xna.Framework.Graphics.Texture2D txValiant { get; set; }
-                    public static Microsoft.Xna.Framework.Graphics.Texture2D txMatchMenu { get; set; }
-                    public static Microsoft.Xna.Framework.Graphics.Texture2D txSplash { get; set; }
+                    public static Texture2D txNewRecruit { get; set; }
+                    public static Texture2D txRookie { get; set; }
+                    public static Texture2D txExperienced { get; set; }
+                    public static Texture2D txNone { get; set; }
+                    public static Texture2D txAdept { get; set; }
+                    public static Texture2D txElite { get; set; }
+                    public static Texture2D txValiant { get; set; }
+                    public static Texture2D txMatchMenu { get; set; }
+                    public static Texture2D txSplash { get; set; }
                 }
                 public class Main
                 {
-                    public static Microsoft.Xna.Framework.Graphics.Texture2D txHostGame { get; set; }
-                    public static Microsoft.Xna.Framework.Graphics.Texture2D txJoinGame { get; set; }
-                    public static Microsoft.Xna.Framework.Graphics.Texture2D txExitGame { get; set; }
-                    public static Microsoft.Xna.Framework.Graphics.Texture2D txSplash { get; set; }
-                    public static Microsoft.Xna.Framework.Graphics.Texture2D txOptions { get; set; }
+                    public static Texture2D txHostGame { get; set; }
+                    public static Texture2D txJoinGame { get; set; }
+                    public static Texture2D txExitGame { get; set; }
+                    public static Texture2D txSplash { get; set; }
+                    public static Texture2D txOptions { get; set; }
                 }
                 public class MatchType
                 {
-                    public static Microsoft.Xna.Framework.Graphics.Texture2D txCooperative { get; set; }
-                    public static Microsoft.Xna.Framework.Graphics.Texture2D txFreeForAll { get; set; }
-                    public static Microsoft.Xna.Framework.Graphics.Texture2D txTeamDeathMatch { get; set; }
-                    public static Microsoft.Xna.Framework.Graphics.Texture2D txMainMenu { get; set; }
-                    public static Microsoft.Xna.Framework.Graphics.Texture2D txSplash { get; set; }
+                    public static Texture2D txCooperative { get; set; }
+                    public static Texture2D txFreeForAll { get; set; }
+                    public static Texture2D txTeamDeathMatch { get; set; }
+                    public static Texture2D txMainMenu { get; set; }
+                    public static Texture2D txSplash { get; set; }
                 }
                 public class Options
                 {
                     // Button Fire
-                    public static Microsoft.Xna.Framework.Graphics.Texture2D txButtonFire { get; set; }
-                    public static Microsoft.Xna.Framework.Graphics.Texture2D txTriggerFire { get; set; }
+                    public static Texture2D txButtonFire { get; set; }
+                    public static Texture2D txTriggerFire { get; set; }
 
                     // Look Inversion
-                    public static Microsoft.Xna.Framework.Graphics.Texture2D txInversionOff { get; set; }
-                    public static Microsoft.Xna.Framework.Graphics.Texture2D txInversionOn { get; set; }
+                    public static Texture2D txInversionOff { get; set; }
+                    public static Texture2D txInversionOn { get; set; }
 
                     // Main Menu
-                    public static Microsoft.Xna.Framework.Graphics.Texture2D txMainMenu { get; set; }
+                    public static Texture2D txMainMenu { get; set; }
 
                     // Splash
-                    public static Microsoft.Xna.Framework.Graphics.Texture2D txSplash { get; set; }
+                    public static Texture2D txSplash { get; set; }
 
                     // Online Session
-                    public static Microsoft.Xna.Framework.Graphics.Texture2D txOnlineSession { get; set; }
-                    public static Microsoft.Xna.Framework.Graphics.Texture2D txSystemLinkSession { get; set; }
+                    public static Texture2D txOnlineSession { get; set; }
+                    public static Texture2D txSystemLinkSession { get; set; }
 
                     // Background Music
-                    public static Microsoft.Xna.Framework.Graphics.Texture2D txMusicOn { get; set; }
-                    public static Microsoft.Xna.Framework.Graphics.Texture2D txMusicOff { get; set; }
+                    public static Texture2D txMusicOn { get; set; }
+                    public static Texture2D txMusicOff { get; set; }
                 }
-                public static Microsoft.Xna.Framework.Graphics.Texture2D txMatchesInPlayList { get; set; }
-                public static Microsoft.Xna.Framework.Graphics.Texture2D txMatchesOnLine { get; set; }
-                public static Microsoft.Xna.Framework.Graphics.Texture2D txContact { get; set; }
-                public static Microsoft.Xna.Framework.Graphics.Texture2D txError { get; set; }
-                public static Microsoft.Xna.Framework.Graphics.Texture2D txCurrentlyPlayingTrialVersion { get; set; }
+                public static Texture2D txMatchesInPlayList { get; set; }
+                public static Texture2D txMatchesOnLine { get; set; }
+                public static Texture2D txContact { get; set; }
+                public static Texture2D txError { get; set; }
+                public static Texture2D txCurrentlyPlayingTrialVersion { get; set; }
                 public class Lobby
                 {
-                    public static Microsoft.Xna.Framework.Graphics.Texture2D txSplash { get; set; }
-                    public static Microsoft.Xna.Framework.Graphics.Texture2D txReadyUp { get; set; }
-                    public static Microsoft.Xna.Framework.Graphics.Texture2D txDifficultyMenu { get; set; }
-                    public static Microsoft.Xna.Framework.Graphics.Texture2D txNotReady { get; set; }
-                    public static Microsoft.Xna.Framework.Graphics.Texture2D txIsReady { get; set; }
+                    public static Texture2D txSplash { get; set; }
+                    public static Texture2D txReadyUp { get; set; }
+                    public static Texture2D txDifficultyMenu { get; set; }
+                    public static Texture2D txNotReady { get; set; }
+                    public static Texture2D txIsReady { get; set; }
                 }
             }
 
             public class MissionStatus
             {
-                public static Microsoft.Xna.Framework.Graphics.Texture2D txRoundCompleteMessage { get; set; }
-                public static Microsoft.Xna.Framework.Graphics.Texture2D txFuelDepleted { get; set; }
-                public static Microsoft.Xna.Framework.Graphics.Texture2D txDeathByCollision { get; set; }
-                public static Microsoft.Xna.Framework.Graphics.Texture2D txDefeatByAlien { get; set; }
-                public static Microsoft.Xna.Framework.Graphics.Texture2D txDefeatByRival { get; set; }
-                public static Microsoft.Xna.Framework.Graphics.Texture2D txOutOfBounds { get; set; }
-                public static Microsoft.Xna.Framework.Graphics.Texture2D txNearOutOfBounds { get; set; }
-                public static Microsoft.Xna.Framework.Graphics.Texture2D txFriendMarker { get; set; }
-                public static Microsoft.Xna.Framework.Graphics.Texture2D txLockedOnCanFire { get; set; }
-                public static Microsoft.Xna.Framework.Graphics.Texture2D txMissionFailure { get; set; }
-                public static Microsoft.Xna.Framework.Graphics.Texture2D txMissionSuccess { get; set; }
-                public static Microsoft.Xna.Framework.Graphics.Texture2D txMissionPointsLabel { get; set; }
-                public static Microsoft.Xna.Framework.Graphics.Texture2D txRoundNumberLabel { get; set; }
-                public static Microsoft.Xna.Framework.Graphics.Texture2D txLowFuelMessage { get; set; }
-                public static Microsoft.Xna.Framework.Graphics.Texture2D txLasersDepletedMessage { get; set; }
-                public static Microsoft.Xna.Framework.Graphics.Texture2D txMissilesDepletedMessage { get; set; }
-                public static Microsoft.Xna.Framework.Graphics.Texture2D txLockedOnLevel1 { get; set; }
-                public static Microsoft.Xna.Framework.Graphics.Texture2D txLockedOnLevel2 { get; set; }
-                public static Microsoft.Xna.Framework.Graphics.Texture2D txLockedOnLevel3 { get; set; }
+                public static Texture2D txRoundCompleteMessage { get; set; }
+                public static Texture2D txFuelDepleted { get; set; }
+                public static Texture2D txDeathByCollision { get; set; }
+                public static Texture2D txDefeatByAlien { get; set; }
+                public static Texture2D txDefeatByRival { get; set; }
+                public static Texture2D txOutOfBounds { get; set; }
+                public static Texture2D txNearOutOfBounds { get; set; }
+                public static Texture2D txFriendMarker { get; set; }
+                public static Texture2D txLockedOnCanFire { get; set; }
+                public static Texture2D txMissionFailure { get; set; }
+                public static Texture2D txMissionSuccess { get; set; }
+                public static Texture2D txMissionPointsLabel { get; set; }
+                public static Texture2D txRoundNumberLabel { get; set; }
+                public static Texture2D txLowFuelMessage { get; set; }
+                public static Texture2D txLasersDepletedMessage { get; set; }
+                public static Texture2D txMissilesDepletedMessage { get; set; }
+                public static Texture2D txLockedOnLevel1 { get; set; }
+                public static Texture2D txLockedOnLevel2 { get; set; }
+                public static Texture2D txLockedOnLevel3 { get; set; }
             }
 
             public class Npcs
             {
-                public static Microsoft.Xna.Framework.Graphics.Texture2D txAlium { get; set; }
-                public static Microsoft.Xna.Framework.Graphics.Texture2D txHunterMissile { get; set; }
-                public static List<Microsoft.Xna.Framework.Graphics.Texture2D> txDifficultyLevel { get; set; }
+                public static Texture2D txAlium { get; set; }
+                public static Texture2D txHunterMissile { get; set; }
+                public static List<Texture2D> txDifficultyLevel { get; set; }
             }
 
             public class Players
             {
-                public static Microsoft.Xna.Framework.Graphics.Texture2D txWhiteBar { get; set; }
-                public static Microsoft.Xna.Framework.Graphics.Texture2D txStar { get; set; }
-                public static Microsoft.Xna.Framework.Graphics.Texture2D txSkull { get; set; }
-                public static Microsoft.Xna.Framework.Graphics.Texture2D txCrown { get; set; }
+                public static Texture2D txWhiteBar { get; set; }
+                public static Texture2D txStar { get; set; }
+                public static Texture2D txSkull { get; set; }
+                public static Texture2D txCrown { get; set; }
             }
 
             public class RefillingZones
             {
-                public static Microsoft.Xna.Framework.Graphics.Texture2D txCanReLaser { get; set; }
-                public static Microsoft.Xna.Framework.Graphics.Texture2D txCanReMissile { get; set; }
+                public static Texture2D txCanReLaser { get; set; }
+                public static Texture2D txCanReMissile { get; set; }
             }
 
             public class Radar
             {
-                public static Microsoft.Xna.Framework.Graphics.Texture2D txBase { get; set; }
-                public static Microsoft.Xna.Framework.Graphics.Texture2D txDot { get; set; }
-                public static Microsoft.Xna.Framework.Graphics.Texture2D txTriangle { get; set; }
+                public static Texture2D txBase { get; set; }
+                public static Texture2D txDot { get; set; }
+                public static Texture2D txTriangle { get; set; }
             }
         }
     }

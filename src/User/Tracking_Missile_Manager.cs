@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Input;
 using OD_Online.Game;
 namespace OD_Online.User
 {
@@ -94,7 +95,7 @@ namespace OD_Online.User
             }
         }
 
-        public void UpdateLocal(Microsoft.Xna.Framework.Input.GamePadState gamePadState)
+        public void UpdateLocal(GamePadState gamePadState)
         {
             if (!Program.GameCompleted)
             {
@@ -105,12 +106,12 @@ namespace OD_Online.User
                 {
                     // WE ARE OUT OF MISSILES
 
-                    if (Program.OptionStates.ButtonFire.MyState && gamePadState.IsButtonDown(Microsoft.Xna.Framework.Input.Buttons.LeftShoulder))
+                    if (Program.OptionStates.ButtonFire.MyState && gamePadState.IsButtonDown(Buttons.LeftShoulder))
                     {
                         DisplayMissilesDepleted = true;
                     }
 
-                    if (!Program.OptionStates.ButtonFire.MyState && gamePadState.IsButtonDown(Microsoft.Xna.Framework.Input.Buttons.LeftTrigger))
+                    if (!Program.OptionStates.ButtonFire.MyState && gamePadState.IsButtonDown(Buttons.LeftTrigger))
                     {
                         DisplayMissilesDepleted = true;
                     }
@@ -130,7 +131,7 @@ namespace OD_Online.User
 
                         // refresh rate at controlling the initial preparation to fire the missile...
 
-                        if (gamePadState.Buttons.LeftShoulder == Microsoft.Xna.Framework.Input.ButtonState.Released &&
+                        if (gamePadState.Buttons.LeftShoulder == ButtonState.Released &&
                             !MyGamePlayer.IsExpired &&
                             !tms.InFlight)
                         {
@@ -151,11 +152,11 @@ namespace OD_Online.User
                         // it is set, the left trigger when it is not.
                         if (Program.OptionStates.ButtonFire.MyState)
                         {
-                            fire = gamePadState.IsButtonDown(Microsoft.Xna.Framework.Input.Buttons.LeftShoulder);
+                            fire = gamePadState.IsButtonDown(Buttons.LeftShoulder);
                         }
                         else
                         {
-                            fire = gamePadState.IsButtonDown(Microsoft.Xna.Framework.Input.Buttons.LeftTrigger);
+                            fire = gamePadState.IsButtonDown(Buttons.LeftTrigger);
                         }
 
                         if (fire && !tms.InFlight && tms.CanFire)
