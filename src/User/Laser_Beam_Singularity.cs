@@ -306,7 +306,7 @@ namespace OD_Online.User
                         // Leaving the play area or going below the ground height ends the shot in
                         // a silent explosion.
                         if (xMinSelf < Program.GamePlayer.xMin || xMaxSelf > Program.GamePlayer.xMax ||
-                            yMinSelf < OD_Online.Program.GroundCollisionHeight || yMaxSelf < OD_Online.Program.GroundCollisionHeight || yMaxSelf > Program.GamePlayer.yMax ||
+                            yMinSelf < Program.GroundCollisionHeight || yMaxSelf < Program.GroundCollisionHeight || yMaxSelf > Program.GamePlayer.yMax ||
                             zMinSelf < Program.GamePlayer.zMin || zMaxSelf > Program.GamePlayer.zMax)
                         {
                             StartExplosion(false);

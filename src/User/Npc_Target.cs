@@ -31,7 +31,7 @@ namespace OD_Online.User
                 // A null target keeps the last id, so MyTargetID may still name the previous
                 // target.
                 myNpcTarget = value;
-                if (myNpcTarget != null)   // Sometime a missle target is set to null which causes this null exception.
+                if (myNpcTarget != null)   // Sometime a missile target is set to null which causes this null exception.
                 {
                     targetID = value.MyID;
                 }

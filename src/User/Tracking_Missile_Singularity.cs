@@ -840,7 +840,7 @@ namespace OD_Online.User
                 {
                     if (InFlight == true)
                     {
-                        #region Update OD_Online.Materials
+                        #region Update status
                         if (MyGamePlayerTarget != null)
                         {
                             // Once the target player starts exploding, the missile switches to
